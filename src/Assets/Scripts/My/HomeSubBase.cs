@@ -1,0 +1,5 @@
+public class HomeSubBase {
+
+	public HomeSubBase() {}
+
+}

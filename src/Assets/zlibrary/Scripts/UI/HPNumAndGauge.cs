@@ -1,0 +1,21 @@
+using UnityEngine;
+/// <summary>
+/// 画像数字＋ゲージ
+/// </summary>
+public class HPNumAndGauge : MonoBehaviour {
+    public MyUIImageNum num;
+    public Gauge gauge;
+    void Start () {
+    }
+    
+    void Update () {
+    }
+    public void init(int max, int now){
+        gauge.setInit(max, now);
+        num.init();
+        num.setNum(now);
+    }
+    public void up(int x){
+        num.setNum(x);
+    }
+}
