@@ -14,9 +14,9 @@ public class RankingWindowLine : MonoBehaviour {
         NAME, USERID, UPDAY, UPNUM, BASESCORE,   SCORE, F, LV, KIll, TIME, REPLAY
     }
 
-    public Image img_back;
+    public UnityEngine.UI.Image img_back;
     public Text text_rank;
-    public Image img_rankOkan;
+    public UnityEngine.UI.Image img_rankOkan;
     public Sprite[] sprites_okan;
     public Text text_name;
     public Text text_score;
@@ -58,9 +58,9 @@ public class RankingWindowLine : MonoBehaviour {
     void setPublic() {
         if (setpublic_ok) return;
         setpublic_ok = true;
-        img_back = transform.Find("back").GetComponent<Image>();
+        img_back = transform.Find("back").GetComponent<UnityEngine.UI.Image>();
         text_rank = transform.Find("Text_rank").GetComponent<Text>();
-        img_rankOkan = transform.Find("back_rank").Find("okan").GetComponent<Image>();
+        img_rankOkan = transform.Find("back_rank").Find("okan").GetComponent<UnityEngine.UI.Image>();
         text_name = transform.Find("Text_name").GetComponent<Text>();
         text_score = transform.Find("Text_score").GetComponent<Text>();
         ob_sub = transform.Find("sub").gameObject;

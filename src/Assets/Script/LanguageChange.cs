@@ -58,7 +58,7 @@ public class LanguageChange : MonoBehaviour
     {
         for(int i = 0; i < buttons.Length; i++)
         {
-            Image img = buttons[i].GetComponent<Image>();
+            UnityEngine.UI.Image img = buttons[i].GetComponent<UnityEngine.UI.Image>();
             if (LanguageData.IsLaunguage(langs[i]))
             {
                 img.color = new Color(184/255f, 223 / 255f, 1);

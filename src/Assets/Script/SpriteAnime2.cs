@@ -10,7 +10,7 @@ public class SpriteAnime2 : MonoBehaviour {
     public string name;
     public Sprite[] sprites;
     private SpriteRenderer sr;
-    private Image img;
+    private UnityEngine.UI.Image img;
 
     private int index = 0;
     private int row = 0;
@@ -20,7 +20,7 @@ public class SpriteAnime2 : MonoBehaviour {
     void Start()
     {
         w = new MyWork();
-        img = gameObject.GetComponent<Image>();
+        img = gameObject.GetComponent<UnityEngine.UI.Image>();
     }
 
     void Update()

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 public class ScreenImage2 : MonoBehaviour {
 	private MyWork w;
-	public Image img;
+	public UnityEngine.UI.Image img;
 	private Texture2D tex;
 
 	private static int screen_w,screen_h;

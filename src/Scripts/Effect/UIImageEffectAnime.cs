@@ -6,7 +6,7 @@ public class UIImageEffectAnime : MonoBehaviour
     public string spriteName = "img/BadState_Poison";
     public float frameTime = 0.2f;
     private Sprite[] sprites;
-    private Image baseImage;
+    private UnityEngine.UI.Image baseImage;
     private float time;
     private int animeC = 0;
     private bool initOK;
@@ -26,7 +26,7 @@ public class UIImageEffectAnime : MonoBehaviour
 
         this.spriteName = spritename;
         sprites = Resources.LoadAll<Sprite>(spriteName);
-        baseImage = transform.GetComponent<Image>();
+        baseImage = transform.GetComponent<UnityEngine.UI.Image>();
 
         baseImage.sprite = sprites[0];
         baseImage.SetNativeSize();

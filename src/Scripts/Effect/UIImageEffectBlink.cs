@@ -7,7 +7,7 @@ public class UIImageEffectBlink : MonoBehaviour
 {
 
 
-    private Image uiimg;
+    private UnityEngine.UI.Image uiimg;
 
     private float alpha;
     /// <summary>
@@ -19,7 +19,7 @@ public class UIImageEffectBlink : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        uiimg = gameObject.GetComponent<Image>();
+        uiimg = gameObject.GetComponent<UnityEngine.UI.Image>();
     }
 	
 	// Update is called once per frame

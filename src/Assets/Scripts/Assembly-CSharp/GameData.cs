@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using My;
-using Json;
+using static Json;
 
 /**
  * ステータスデータクラス

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Json;
+using static Json;
 using System.Collections.Generic;
 using My;
 using UnityEngine.Analytics;

@@ -12,7 +12,7 @@ public class PixelDraw{
 	// 描画に使うメインキャンバス
 	public static Texture2D tex= null;
 	// 描画に使うImageオブジェクト（なくても描画はできるが、画像として表示できない
-	public static Image img_canvas= null;
+	public static UnityEngine.UI.Image img_canvas= null;
 	// ドット絵で写すか
 	public static bool mode_point= false;
 	// ズレ防止動作間隔（秒）
@@ -161,7 +161,7 @@ public class PixelDraw{
 	}
 
 	// （1フレーム描画開始前に書くメソッド
-	public static void drawStart(Image canvas){
+	public static void drawStart(UnityEngine.UI.Image canvas){
 		img_canvas= canvas;
 
 		// メインキャンバステクスチャ作成

@@ -28,7 +28,7 @@ public class ScreenImage : MonoBehaviour{
 	private MyWork w;
 
 	// 描画先
-	public Image img;
+	public UnityEngine.UI.Image img;
 
 	// 描画内容
 	private Texture2D tex;

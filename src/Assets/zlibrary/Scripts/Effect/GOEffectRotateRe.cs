@@ -47,7 +47,7 @@ public class GOEffectRotateRe : MonoBehaviour {
 		dir *= -1;
 
 		if(speedRandom){
-			speed2 = Random.Range(speed/speedRandomPer, speed*speedRandomPer);
+			speed2 = UnityEngine.Random.Range(speed/speedRandomPer, speed*speedRandomPer);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class Gauge : MonoBehaviour {
 
 	private Transform trans;
-	private Image image;
+	private UnityEngine.UI.Image image;
 
 	//アニメついとる。
 
@@ -22,7 +22,7 @@ public class Gauge : MonoBehaviour {
 	private void init(){
 		if(trans == null){
 			trans = this.transform;
-			image = this.gameObject.GetComponent<Image>();
+			image = this.gameObject.GetComponent<UnityEngine.UI.Image>();
 			trans.localScale = Vector3.one;
 		}
 	}

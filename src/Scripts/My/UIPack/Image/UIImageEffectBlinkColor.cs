@@ -15,7 +15,7 @@ public class UIImageEffectBlinkColor : MonoBehaviour
     [Tooltip("一回変化するまでの秒")]
     public float time = 0.3f;
 
-    private Image img;
+    private UnityEngine.UI.Image img;
     private int dir = 1;
     private Color baseColor;
     private Color targetColor;
@@ -25,7 +25,7 @@ public class UIImageEffectBlinkColor : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        img = gameObject.GetComponent<Image>();
+        img = gameObject.GetComponent<UnityEngine.UI.Image>();
         baseColor = img.color;
 
         targetColor = new Color(rgba[0] / 255f, rgba[1] / 255f, rgba[2] / 255f, rgba[3] / 255f);

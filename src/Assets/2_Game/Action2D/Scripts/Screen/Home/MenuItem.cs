@@ -230,7 +230,7 @@ public class MenuItem : HomeSubBase
 
       fc++;
 
-      tCw.sleepWait();
+      tCw.sleepWait(0);
     }
 
     private void end()
