@@ -182,7 +182,7 @@ public class DataMoving {
         else if (w.wwwIsError())
         {
             getjson = new Json(Json.JsonMapper.ToJson(new ErrorJson()));        // Jsonで返す
-            return true;
+            return false;
         }
         return false;
     }
