@@ -10,12 +10,13 @@ using UnityEngine.UI;
 //   dotnet run --project player -- [--keys "SCRIPT"] [--platform Android] [--data DIR] [--lang English] [--png FILE] [--scene logo]
 // SCRIPT (or standard input, one token per line) is tokens: up down left right select 1 3 7 9 (keyboard; any other KeyCode name,
 // e.g. Escape, works too), soft1 soft2 * (taps on the on-screen pad), KEY:N (hold N frames; a plain key is held 3),
-// wait:N (N frames), click:NAME (a UI Button), png:FILE (the screen now). The player ends when the game quits or the keys run out.
+// wait:N (N frames), click:NAME (a UI Button), type:NAME=TEXT (into an InputField), png:FILE (the screen now). The player ends when the game quits or the keys run out.
 public static class Player {
 	public static int frameCount;
-	static int played;
+	static int played, opened;
 	static bool realTime;
 	static Dictionary<Text, string> shown = new Dictionary<Text, string>();
+	static Dictionary<InputField, string> shownInput = new Dictionary<InputField, string>();
 	static Dictionary<string, KeyCode> keyboard = new Dictionary<string, KeyCode> {
 		{"up", KeyCode.UpArrow}, {"down", KeyCode.DownArrow}, {"left", KeyCode.LeftArrow}, {"right", KeyCode.RightArrow},
 		{"select", KeyCode.Return}, {"1", KeyCode.Alpha1}, {"3", KeyCode.Alpha3}, {"7", KeyCode.Alpha7}, {"9", KeyCode.Alpha9}};
@@ -50,7 +51,7 @@ public static class Player {
 
 	// 最初のシーンを作って1フレーム回す
 	public static void start(string scene) {
-		played = 0;
+		played = opened = 0;
 		Prefabs.registerAll();
 		Host.onLoadScene = Scenes.build;
 		Scenes.build(scene);
@@ -63,7 +64,14 @@ public static class Player {
 		string name = c < 0 ? token : token.Substring(0, c), arg = c < 0 ? null : token.Substring(c + 1);
 		if(name == "wait") frames(int.Parse(arg));
 		else if(name == "png") writePng(arg);
-		else if(name == "click") { GameObject.Find(arg).GetComponent<Button>().onClick.Invoke(); frames(1); }
+		else if(name == "click" || name == "type") {
+			int e = name == "type" ? arg.IndexOf('=') : arg.Length;
+			GameObject ob = GameObject.Find(arg.Substring(0, e));
+			if(ob == null) { Console.WriteLine("no " + arg.Substring(0, e)); return; }
+			if(name == "click") ob.GetComponent<Button>().onClick.Invoke();
+			else ob.GetComponent<InputField>().text = arg.Substring(e + 1);
+			frames(1);
+		}
 		else press(name, arg == null ? 3 : int.Parse(arg));
 	}
 
@@ -94,6 +102,7 @@ public static class Player {
 			showTexts("Canvas");
 			showTexts("BannerCanvas");
 			for(; played < Host.played.Count; played++) Console.WriteLine("f" + frameCount + " sound " + Host.played[played]);
+			for(; opened < Host.openedUrls.Count; opened++) Console.WriteLine("f" + frameCount + " url " + Host.openedUrls[opened]);
 		}
 	}
 
@@ -104,6 +113,11 @@ public static class Player {
 		foreach(Text t in ob.GetComponentsInChildren<Text>(false)) {
 			if((shown.TryGetValue(t, out string s) ? s : "") == (t.text ?? "")) continue;
 			shown[t] = t.text ?? "";
+			Console.WriteLine("f" + frameCount + " " + t.gameObject.name + ": " + t.text);
+		}
+		foreach(InputField t in ob.GetComponentsInChildren<InputField>(false)) {
+			if((shownInput.TryGetValue(t, out string s) ? s : "") == (t.text ?? "")) continue;
+			shownInput[t] = t.text ?? "";
 			Console.WriteLine("f" + frameCount + " " + t.gameObject.name + ": " + t.text);
 		}
 	}

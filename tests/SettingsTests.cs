@@ -107,6 +107,7 @@ public class SettingsTests {
 		find<Toggle>("ToggleRotateLock").isOn = false;
 		Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
 		find<Toggle>("ToggleShowClear").isOn = false;
+		find<Slider>("SliderTextSpeed").value = 2;
 	}
 
 	// K2: "logo"で中国語を選んで閉じると Language.dat に残り、次の起動で _cn のデータと訳が使われる
