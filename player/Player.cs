@@ -64,11 +64,14 @@ public static class Player {
 		string name = c < 0 ? token : token.Substring(0, c), arg = c < 0 ? null : token.Substring(c + 1);
 		if(name == "wait") frames(int.Parse(arg));
 		else if(name == "png") writePng(arg);
+		else if(name == "drag") Scenes.drag(arg);
 		else if(name == "click" || name == "type") {
 			int e = name == "type" ? arg.IndexOf('=') : arg.Length;
 			GameObject ob = GameObject.Find(arg.Substring(0, e));
 			if(ob == null) { Console.WriteLine("no " + arg.Substring(0, e)); return; }
-			if(name == "click") ob.GetComponent<Button>().onClick.Invoke();
+			if(name == "click" && ob.GetComponent<Toggle>()) ob.GetComponent<Toggle>().isOn = !ob.GetComponent<Toggle>().isOn;
+			else if(name == "click") ob.GetComponent<Button>().onClick.Invoke();
+			else if(ob.GetComponent<Slider>()) ob.GetComponent<Slider>().value = float.Parse(arg.Substring(e + 1));
 			else ob.GetComponent<InputField>().text = arg.Substring(e + 1);
 			frames(1);
 		}

@@ -53,6 +53,7 @@ public static partial class Scenes {
 			int n = i;
 			GameObject ob = button(setting.gamepad.gameObject, "GamePadItem" + i, () => setting.gamepad.itemClick(n));
 			GamePadSettingItem item = setting.gamepad.items[i] = ob.AddComponent<GamePadSettingItem>();
+			ob.AddComponent<UnityEngine.UI.Image>();
 			item.ef_blink = ob.AddComponent<UIImageEffectBlinkColor>();
 			item.ef_blink.rgba = new int[] { 255, 255, 0, 255 };
 			item.text_buttonname = child(ob, "GamePadItemName" + i).AddComponent<Text>();

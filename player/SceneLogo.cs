@@ -33,5 +33,6 @@ public static partial class Scenes {
 		c.text_notice = child(c.ob_notice, "Text_notice").AddComponent<Text>();
 		button(c.ob_notice, "Button_notice", c.buttonNoticeEnd);
 		foreach(GameObject ob in new[] { c.ob_window, c.ob_inputwindow_move, c.ob_loading, c.ob_notice }) ob.SetActive(false);
+		buildLanguageChange(canvas);
 	}
 }

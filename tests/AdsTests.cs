@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
@@ -32,6 +31,7 @@ public class AdsTests {
 		Assert.Equal(50, mgd().sd.errorNum);
 		Assert.Equal("check1", Analytics.sent[^1].Key);
 		Assert.Equal("Android", Analytics.sent[^1].Value["type"]);
+		Assert.Empty(Host.errors);
 	}
 
 	// J20: メダル屋は商品を並べ、買っても代役のストアは支払わないのでメダルは増えない。閉じると Home に戻る
@@ -51,6 +51,7 @@ public class AdsTests {
 		Player.press("soft2", 3);
 		Player.frames(5);
 		Assert.Equal("終了", find<Text>("Text_soft1").text);
+		Assert.Empty(Host.errors);
 	}
 
 	// 支払われた購入（テストだけが代役をそうできる）ではメダルが増えて保存され、次の起動からバナーを頼まない
@@ -69,6 +70,7 @@ public class AdsTests {
 		Assert.Equal(6, mgd().sd.medal);
 		Assert.Equal(1, new MyMedal().getPurchaseNum());
 		Assert.False(MyAdmob.adLoadStart);
+		Assert.Empty(Host.errors);
 	}
 
 	// J26: Home で 9 を押すとロクの宝箱。一つ目（レベル＋）を選ぶと動画（代役は最後まで見たと答える）のあとでレベルが上がり、箱が一つ減る
@@ -84,5 +86,6 @@ public class AdsTests {
 		Player.press("select", 3);
 		Assert.Equal(1, mgd().sd.rokudata.boxnum);
 		Assert.True(gd.p.lv > lv);
+		Assert.Empty(Host.errors);
 	}
 }

@@ -10,6 +10,7 @@ public class SettingsTests {
 		Host.reset();
 		Host.dataFolder = data;
 		Host.platform = platform;
+		tempQVGA3_Canvas.stop(false);
 		Player.start(scene);
 		Player.frames(2);
 	}
@@ -36,6 +37,7 @@ public class SettingsTests {
 		click("GarageClose");
 		Player.press("soft1", 3);
 		Assert.True(Host.quit);
+		Assert.Empty(Host.errors);
 	}
 
 	// K4: パッドの部品を動かして閉じると保存され、次の起動でもそこにある。横画面は横の配置を使う
@@ -62,6 +64,7 @@ public class SettingsTests {
 		} finally { Screen.width = 640; Screen.height = 850; }
 		Player.frames(1);
 		Assert.Equal(moved, part(0).anchoredPosition);
+		Assert.Empty(Host.errors);
 	}
 
 	// K4: ゲームパッドの項目を押すと次のジョイスティックのボタンを待ち（キーボードは無視）、閉じると InputKey がそれを使う
@@ -81,6 +84,7 @@ public class SettingsTests {
 		Assert.False(Host.quit);
 		Player.press("JoystickButton3", 3);
 		Assert.True(Host.quit);
+		Assert.Empty(Host.errors);
 	}
 
 	// K5: カスタマイズで回転固定・ドット表示・文字速度を変えると効き、保存されて次の起動でも効く
@@ -108,6 +112,8 @@ public class SettingsTests {
 		Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
 		find<Toggle>("ToggleShowClear").isOn = false;
 		find<Slider>("SliderTextSpeed").value = 2;
+		click("CustomizeClose");
+		Assert.Empty(Host.errors);
 	}
 
 	// K2: "logo"で中国語を選んで閉じると Language.dat に残り、次の起動で _cn のデータと訳が使われる
@@ -127,6 +133,7 @@ public class SettingsTests {
 			Player.frames(2);
 			Assert.Equal("结束", find<Text>("Text_soft1").text);
 		} finally { new LanguageData().SetLanguage(SystemLanguage.Japanese); }
+		Assert.Empty(Host.errors);
 	}
 
 	// K5: スマホでは画面が回るとキャンバスの基準解像度が縦横入れ替わる。パソコンでは何もしない
@@ -146,6 +153,7 @@ public class SettingsTests {
 		Screen.width = 1138; Screen.height = 640;
 		try { Player.frames(12); } finally { Screen.width = 640; Screen.height = 850; }
 		Assert.Equal(new Vector2(640, 850), find<CanvasScaler>("Canvas").referenceResolution);
+		Assert.Empty(Host.errors);
 	}
 
 	// パソコンではメダル屋のメニューはキャンセル音だけで何も開かない
@@ -158,5 +166,6 @@ public class SettingsTests {
 		Assert.Equal("cancel", Host.played[^1]);
 		Assert.Null(GameObject.Find("MyPurchaseUI"));
 		Assert.NotNull(GameObject.Find("SettingMenu"));
+		Assert.Empty(Host.errors);
 	}
 }

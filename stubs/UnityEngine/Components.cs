@@ -45,14 +45,31 @@ namespace UnityEngine {
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip) Host.played.Add(clip.name); }
 	}
 
+	// Java はない。Android では、ゲームが呼ぶ端末の部品だけ代役が答える：UnityPlayer.currentActivity と、ゲームのプラグイン
+	// torladex.sakura.ne.jp.mylibrary.MyWork の画面の明るさ（渡された値を持つ。-1 は端末の設定のまま）。ほかは失敗する
 	public class AndroidJavaObject {
-		public AndroidJavaObject(string className, params object[] args) { throw noJava(className); }
+		internal string className;
+		public AndroidJavaObject(string className, params object[] args) {
+			if (Application.platform != RuntimePlatform.Android) throw noJava(className);
+			this.className = className;
+		}
 		internal static Exception noJava(string className) { return new Exception("AndroidJavaObject: " + className + ": Java is only there on Android"); }
 	}
 	public class AndroidJavaClass : AndroidJavaObject {
+		static float brightness = -1;
 		public AndroidJavaClass(string className) : base(className) { }
-		public void CallStatic(string methodName, params object[] args) { throw AndroidJavaObject.noJava(methodName); }
-		public T CallStatic<T>(string methodName, params object[] args) { throw AndroidJavaObject.noJava(methodName); }
-		public T GetStatic<T>(string fieldName) { throw AndroidJavaObject.noJava(fieldName); }
+		public void CallStatic(string methodName, params object[] args) {
+			if (methodName == "setScreenBrightness") brightness = (float)args[1];
+			else if (methodName == "setScreenBrightnessDefault") brightness = -1;
+			else throw noJava(className + "." + methodName);
+		}
+		public T CallStatic<T>(string methodName, params object[] args) {
+			if (methodName == "getScreenBrightness") return (T)(object)brightness;
+			throw noJava(className + "." + methodName);
+		}
+		public T GetStatic<T>(string fieldName) {
+			if (fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("android.app.Activity");
+			throw noJava(className + "." + fieldName);
+		}
 	}
 }

@@ -13,8 +13,19 @@ namespace UnityEngine.Events {
 		// Instantiate の複製へ: 元の木の部品に向いた呼び先は複製の部品へ向け直す
 		internal UnityEventBase copy(Dictionary<object, object> map) {
 			var e = (UnityEventBase)MemberwiseClone();
-			e.calls = calls.Select(d => d.Target != null && map.TryGetValue(d.Target, out var t) ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : d).ToList();
+			e.calls = calls.Select(d => retarget(d.Target, map) is var t && t != d.Target ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : d).ToList();
 			return e;
+		}
+		// 引数付きの呼び出し（クロージャ）は、その中の部品も複製の木へ向け直した写しにする
+		static object retarget(object t, Dictionary<object, object> map) {
+			if (t == null) return t;
+			if (map.TryGetValue(t, out var n)) return n;
+			if (!t.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return t;
+			var fields = t.GetType().GetFields();
+			if (!fields.Any(f => retarget(f.GetValue(t), map) != f.GetValue(t))) return t;
+			var c = t.GetType().GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(t, null);
+			foreach (var f in fields) f.SetValue(c, retarget(f.GetValue(t), map));
+			return c;
 		}
 	}
 	public class UnityEvent : UnityEventBase {

@@ -28,7 +28,7 @@ public class GOEffectRotateRe : MonoBehaviour {
 	
 	void Update () {
 		tra.rotation = Quaternion.RotateTowards(tra.rotation, Quaternion.Euler(targetRotation),speed2 * Time.deltaTime);
-		if(tra.rotation.eulerAngles == this.targetRotation){
+		if(tra.rotation.eulerAngles == Quaternion.Euler(this.targetRotation).eulerAngles){
 			makeTarget();
 		}
 	}
