@@ -19,7 +19,7 @@ public class ComponentsTests : IDisposable {
 		Host.platform = RuntimePlatform.WindowsPlayer;
 	}
 	static void reset() {
-		Host.reset();
+		Game.reset();
 		Host.platform = RuntimePlatform.WindowsPlayer;
 		Application.targetFrameRate = 40;
 	}

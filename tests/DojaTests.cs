@@ -5,7 +5,7 @@ using Xunit;
 public class DojaTests {
 	// 起動（再起動）: My.GameData、画面のGraphics、ゲームのGameDataの順（commonCanvasと同じ）
 	static GameData start(bool fresh) {
-		Host.reset();
+		Game.reset();
 		if(fresh) Host.dataFolder = Directory.CreateTempSubdirectory().FullName;
 		new GameObject("GameData").AddComponent<My.GameData>();
 		new Graphics();
@@ -43,7 +43,7 @@ public class DojaTests {
 	// 1フレーム: fillRectがPixelDrawの画面に描かれ、unlockでテクスチャに届く
 	[Fact]
 	public void frameReachesTexture() {
-		Host.reset();
+		Game.reset();
 		PixelDraw.drawStart(new GameObject("Screen").AddComponent<UnityEngine.UI.Image>());
 		Graphics g = new Graphics();
 		EvteDor.MySound so = new EvteDor.MySound();

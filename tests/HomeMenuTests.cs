@@ -8,16 +8,11 @@ using Xunit;
 // ホームのメニュー（道具・図鑑・調達・錬金・ガチャ・交換屋・暗号屋）：プレイヤーと同じ入口(シーン"main"、キー、フレーム)で確かめる
 public class HomeMenuTests {
 	static BindingFlags F = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
-	// はじめから→オープニングをスキップしてホームへ（一時停止・キー止め・言語・ホームのお知らせは静的なので戻す）
+	// はじめから→オープニングをスキップしてホームへ
 	static GameData home(RuntimePlatform platform = RuntimePlatform.WindowsPlayer) {
-		Host.reset();
-		tempQVGA3_Canvas.stop(false);
-		InputKey.allOff(false);
-		EvteDor.Home.setHomeKeyOff(false);
-		new LanguageData().SetLanguage(SystemLanguage.Japanese);
+		Game.reset();
 		Host.dataFolder = Directory.CreateTempSubdirectory().FullName;
 		Host.platform = platform;
-		typeof(EvteDor.Home).GetField("info_v", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Vector());
 		Player.start("main");
 		keys("wait:5 select wait:5 soft2 wait:5");
 		return gd();

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MyWorkTests {
 	static string newData() {
-		Host.reset();
+		Game.reset();
 		Host.platform = RuntimePlatform.Android;
 		return Host.dataFolder = Directory.CreateTempSubdirectory().FullName;
 	}
@@ -25,7 +25,7 @@ public class MyWorkTests {
 		GameData gd = start();
 		gd.angoya.got(5);
 		gd.save();
-		Host.reset();
+		Game.reset();
 		gd = start();
 		gd.load();
 		Assert.True(gd.angoya.isGot(5));
@@ -34,7 +34,7 @@ public class MyWorkTests {
 		string path = My.GameData.getSaveFolderPath() + "systema1";
 		string plain = w.hukugo(w.loadDmobile(path), GameData.AngoYa.getKey(), GameData.AngoYa.get4());
 		w.saveDmobile(path, w.ango(plain.Replace("false", "true"), GameData.AngoYa.getKey(), GameData.AngoYa.get4()));
-		Host.reset();
+		Game.reset();
 		gd = start();
 		gd.load();
 		Assert.False(gd.angoya.isGot(0));

@@ -29,7 +29,7 @@ public class RankingTests {
 
 	// シーン"main"で Home.ranking() のように Prefabs/Ranking を開く。名前が未登録なら名前を入れて登録する
 	static GameData open(string folder, int score, string name) {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = folder;
 		Host.platform = RuntimePlatform.WindowsPlayer;
 		Player.start("main");

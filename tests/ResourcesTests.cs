@@ -6,8 +6,7 @@ using Xunit;
 public class ResourcesTests {
 	[Fact]
 	public void tablesFloorDataAndStoryLoad() {
-		Host.reset();
-		new LanguageData().SetLanguage(SystemLanguage.Japanese);
+		Game.reset();
 		Library l = new Library();
 		Assert.Contains(l.item, r => r[0] == "249");
 		Assert.Equal(6, l.item.Count(r => int.Parse(r[0]) >= 181 && int.Parse(r[0]) <= 186));

@@ -7,10 +7,9 @@ using Xunit;
 public class SettingsTests {
 	public static string folder() { return Directory.CreateTempSubdirectory().FullName; }
 	public static void start(string data, string scene = "main", RuntimePlatform platform = RuntimePlatform.WindowsPlayer) {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = data;
 		Host.platform = platform;
-		tempQVGA3_Canvas.stop(false);
 		Player.start(scene);
 		Player.frames(2);
 	}

@@ -7,7 +7,7 @@ public class StartTests {
 	// J1/J3/J27: シーン"main"を作るとタイトルが描かれ、*で音量が変わり、デスクトップではソフトキー1で終了する
 	[Fact]
 	public void mainSceneShowsTitleAndSoft1Quits() {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = Directory.CreateTempSubdirectory().FullName;
 		Host.platform = RuntimePlatform.WindowsPlayer;
 		Player.start("main");

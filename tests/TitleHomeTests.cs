@@ -7,13 +7,11 @@ using Xunit;
 // タイトル・ホーム・ストーリー・コンフィグ・説明：プレイヤーと同じ入口(シーン"main"、キー、フレーム)で確かめる
 public class TitleHomeTests {
 	static string folder() { return Directory.CreateTempSubdirectory().FullName; }
-	// 再起動: ホストとゲームの静的な状態（一時停止、ホームのお知らせ）を戻してシーン"main"を作る
+	// 再起動してシーン"main"を作る
 	static void start(string data, RuntimePlatform platform = RuntimePlatform.WindowsPlayer) {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = data;
 		Host.platform = platform;
-		tempQVGA3_Canvas.stop(false);
-		typeof(EvteDor.Home).GetField("info_v", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Vector());
 		Player.start("main");
 		keys("wait:5");
 	}
@@ -153,7 +151,7 @@ public class TitleHomeTests {
 	// GameDataのセーブ→ロード：物語・階・倉庫・図鑑・設定・暗号屋が戻る
 	[Fact]
 	public void gameDataSaveLoadRoundTrip() {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = folder();
 		new GameObject("GameData").AddComponent<My.GameData>();
 		new Graphics();
@@ -167,7 +165,7 @@ public class TitleHomeTests {
 		g.config_speed = 1;
 		g.angoya.got(2);
 		g.save();
-		Host.reset();
+		Game.reset();
 		new GameObject("GameData").AddComponent<My.GameData>();
 		g = new GameData(new EvteDor.MySound());
 		Assert.Equal(1, g.saveari);

@@ -6,7 +6,7 @@ using Xunit;
 public class TransferTests {
 	// スマホ(Android)のセーブフォルダ folder でシーン"logo"を開き、引き継ぎウインドウを出す
 	static void logo(string folder) {
-		Host.reset();
+		Game.reset();
 		Host.dataFolder = folder;
 		Host.platform = RuntimePlatform.Android;
 		Player.start("logo");
