@@ -19,16 +19,11 @@ public class DangeonTests {
 	static void until(Func<bool> done, int max = 600) { for(int i = 0; i < max && !done(); i++) Player.frames(1); }
 	static bool has(GameData g, int id) { return g.item.Any(i => i != null && i.id == id); }
 
-	// はじめから→オープニングを飛ばしてホーム（静的な一時停止・キー止め・言語は戻す）
+	// はじめから→オープニングを飛ばしてホーム
 	static GameData home() {
-		Host.reset();
-		tempQVGA3_Canvas.stop(false);
-		InputKey.allOff(false);
-		EvteDor.Home.setHomeKeyOff(false);
-		new LanguageData().SetLanguage(SystemLanguage.Japanese);
+		Game.reset();
 		Host.dataFolder = Directory.CreateTempSubdirectory().FullName;
 		Host.platform = RuntimePlatform.WindowsPlayer;
-		typeof(EvteDor.Home).GetField("info_v", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new Vector());
 		Player.start("main");
 		keys("wait:5 select wait:5 soft2 wait:5");
 		return gd();
@@ -120,7 +115,7 @@ public class DangeonTests {
 		Assert.Equal(0, (int)get(d, "minimap_mode"));
 	}
 
-	// J9: 剣で隣の敵に Select→対象を Select→バーぴったりで必殺（EfSpecialAttack）、撃破で経験値・レベルアップ・図鑑スコア・撃破数
+	// J9: 剣で隣の敵に Select→対象で1はやめる（ゲージは残る）。対象を Select→バーぴったりで必殺（EfSpecialAttack）、撃破で経験値・レベルアップ・図鑑スコア・撃破数
 	[Fact]
 	public void attackWithFullBarShowsSpecialKillsAndLevelsUp() {
 		GameData g = home();
@@ -132,9 +127,12 @@ public class DangeonTests {
 		int kills = RankingSendData.getRankingSendData().op_kill;
 		until(() => g.p.isUseAG());
 		keys("select");
-		string diag = "stop=" + d.stop + " buttle=" + get(d, "buttle_on") + " s=" + get(d, "buttle_s") + " acNum=" + g.p.acNum + " front=" + d.mapC[g.p.mapX + dx[g.p.muki]][g.p.mapY + dy[g.p.muki]] + " skill=" + g.p.skillID;
+		until(() => (int)get(d, "buttle_s") == 10);
+		keys("1 wait:5");
+		Assert.Equal((false, e.hpMax, true), ((bool)get(d, "buttle_on"), e.hp, g.p.isUseAG()));
+		keys("select");
 		bar(d);
-		Assert.True(get(d, "efhissatu") != null, diag + " bar_point=" + get(d, "bar_point") + " skip=" + get(d, "battle_skip_on") + " e.hp=" + e.hp + "/" + e.hpMax);
+		Assert.NotNull(get(d, "efhissatu"));
 		Assert.Contains("ab_special", Host.played);
 		Assert.Null(d.mapChara[2]);
 		Assert.Equal((2, kills + 1), (g.p.lv, RankingSendData.getRankingSendData().op_kill));
