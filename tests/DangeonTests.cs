@@ -1,20 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 // ダンジョン（入る・歩く・戦う・スキル・階段/カギ/オーブ・メニューと脱出・道具・ステータス・ゲームオーバー）：プレイヤーと同じ入口で
 public class DangeonTests {
-	static BindingFlags F = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 	static int[] dx = { 0, -1, 0, 1 }, dy = { 1, 0, -1, 0 };
 	static string[] dirs = { "down", "left", "up", "right" };
-	static void keys(string script) { foreach(string t in script.Split(' ')) Player.feed(t); }
-	static object get(object o, string name) { return o.GetType().GetField(name, F).GetValue(o); }
 	static object call(object o, string name, params object[] a) { return o.GetType().GetMethod(name, F).Invoke(o, a); }
-	static object canvas() { return get(GameObject.Find("Screen").GetComponent<MainCtr>(), "canvas"); }
-	static GameData gd() { return ((commonCanvas)canvas()).gd; }
 	static Dangeon dan() { return get(canvas(), "cm") as Dangeon; }
 	static void until(Func<bool> done, int max = 600) { for(int i = 0; i < max && !done(); i++) Player.frames(1); }
 	static bool has(GameData g, int id) { return g.item.Any(i => i != null && i.id == id); }

@@ -1,13 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 // ホームのメニュー（道具・図鑑・調達・錬金・ガチャ・交換屋・暗号屋）：プレイヤーと同じ入口(シーン"main"、キー、フレーム)で確かめる
 public class HomeMenuTests {
-	static BindingFlags F = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
 	// はじめから→オープニングをスキップしてホームへ
 	static GameData home(RuntimePlatform platform = RuntimePlatform.WindowsPlayer) {
 		Game.reset();
@@ -17,10 +16,6 @@ public class HomeMenuTests {
 		keys("wait:5 select wait:5 soft2 wait:5");
 		return gd();
 	}
-	static void keys(string script) { foreach(string t in script.Split(' ')) Player.feed(t); }
-	static object get(object o, string name) { return o.GetType().GetField(name, F).GetValue(o); }
-	static object canvas() { return get(GameObject.Find("Screen").GetComponent<MainCtr>(), "canvas"); }
-	static GameData gd() { return ((commonCanvas)canvas()).gd; }
 	static object sub() { return get(get(canvas(), "cm"), "homesub"); }
 	// 用意した道具（初入手のお知らせは出さない）
 	static Item add(GameData g, int id, int lv = 1) { Item it = new Item(g, id, lv); g.addItem(it); g.firstItem.removeAllElements(); return it; }

@@ -1,8 +1,8 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 // タイトル・ホーム・ストーリー・コンフィグ・説明：プレイヤーと同じ入口(シーン"main"、キー、フレーム)で確かめる
 public class TitleHomeTests {
@@ -15,12 +15,6 @@ public class TitleHomeTests {
 		Player.start("main");
 		keys("wait:5");
 	}
-	static void keys(string script) { foreach(string t in script.Split(' ')) Player.feed(t); }
-	static tempQVGA3_Canvas canvas() {
-		return (tempQVGA3_Canvas)typeof(MainCtr).GetField("canvas", BindingFlags.NonPublic | BindingFlags.Instance)
-			.GetValue(GameObject.Find("Screen").GetComponent<MainCtr>());
-	}
-	static GameData gd() { return canvas().gd; }
 	static int scene() { return canvas().sn.scene; }
 	static string soft(int n) { return GameObject.Find("Text_soft" + n).GetComponent<Text>().text; }
 	// はじめから→オープニングをスキップしてホームへ
