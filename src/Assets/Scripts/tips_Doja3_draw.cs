@@ -34,7 +34,12 @@ public class tips_Doja3_draw {
 
 	// 縁取り文字（縁は黒）
 	public void drawStringHuti(Graphics g, string str, int x, int y, int r, int gg, int b) {
-		g.setColor(0, 0, 0);
+		drawHuti(g, str, x, y, 0, 0, 0, r, gg, b);
+	}
+
+	// 縁取り文字（縁の色、文字の色）
+	protected void drawHuti(Graphics g, string str, int x, int y, int hr, int hg, int hb, int r, int gg, int b) {
+		g.setColor(hr, hg, hb);
 		for(int i = 0; i < 9; i++) {
 			g.drawString(str, x + i % 3 - 1, y + i / 3 - 1);
 		}

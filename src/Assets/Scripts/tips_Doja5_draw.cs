@@ -39,12 +39,7 @@ public class tips_Doja5_draw:tips_Doja4_draw {
 
 	// 縁取り文字（縁の色、文字の色）
 	public void drawStringHuti(Graphics g, string str, int x, int y, int hr, int hg, int hb, int r, int gg, int b) {
-		g.setColor(hr, hg, hb);
-		for(int i = 0; i < 9; i++) {
-			g.drawString(str, x + i % 3 - 1, y + i / 3 - 1);
-		}
-		g.setColor(r, gg, b);
-		g.drawString(str, x, y);
+		drawHuti(g, str, x, y, hr, hg, hb, r, gg, b);
 	}
 
 	// 拡大描画（画像全体をw×hで）
