@@ -25,8 +25,6 @@ namespace LitJson {
 		static JsonData wrap(JToken t) { return t == null || t.Type == JTokenType.Null ? null : new JsonData(t); }
 
 		public JsonData this[string key] { get { var o = (JObject)token; if (!o.ContainsKey(key)) throw new KeyNotFoundException(key); return wrap(o[key]); } }
-		public JsonData this[int index] { get { return wrap(((JArray)token)[index]); } }
-		public int Count { get { return ((JContainer)token).Count; } }
 		public bool IsInt { get { return token.Type == JTokenType.Integer && (long)token >= int.MinValue && (long)token <= int.MaxValue; } }
 		public bool IsString { get { return token.Type == JTokenType.String; } }
 

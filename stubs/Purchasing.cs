@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing {
 	public enum ProductType { Consumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public class Product {

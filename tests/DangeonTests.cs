@@ -283,21 +283,21 @@ public class DangeonTests {
 		Assert.Equal(1, RankingSendData.getRankingSendData().op_over);
 	}
 
-	// 盾の属性が敵の攻撃属性と同じなら、敵からのダメージ（攻撃・魔法）が半分になる
+	// 盾の属性が敵の攻撃属性と同じなら、敵からのダメージ（攻撃・魔法）が半分になる。属性なし（0）の盾は属性なしの敵にも効かない
 	[Fact]
 	public void shieldOfEnemyElementHalvesDamage() {
 		GameData g = home();
 		Dangeon d = enter(g, 2);
-		MapChara p = g.p, e = foe(d, 2);
-		e.power = 1000;
-		int elem = g.l.getEnemy(2, 21);
-		foreach(bool magic in new[] { false, true }) {
-			e.skillID = magic ? 13 : 1;
-			foreach(int shield in new[] { 31, 57 }) {
-				p.equip(new Item(g, shield, 1));
+		MapChara p = g.p;
+		// コウモリ(攻撃属性1)と勇者の盾(属性1)は半分、スライム(0)と木の盾(0)はそのまま
+		foreach((int enemy, int shield, int half) c in new[] { (2, 57, 50), (1, 31, 100) }) {
+			MapChara e = foe(d, c.enemy);
+			e.power = 1000;
+			p.equip(new Item(g, c.shield, 1));
+			foreach(bool magic in new[] { false, true }) {
+				e.skillID = magic ? 13 : 1;
 				int gard = magic ? p.getGardm() : p.getGard();
-				int half = g.l.getItem(p.equipShield, 22) == elem ? 50 : 100;
-				Assert.Equal(1000 * half / 100 - gard, call(d, magic ? "calcDamageEnemyToPlayerByMagic" : "calcDamageEnemyToPlayer", e, p, false));
+				Assert.Equal(1000 * c.half / 100 - gard, call(d, magic ? "calcDamageEnemyToPlayerByMagic" : "calcDamageEnemyToPlayer", e, p, false));
 			}
 		}
 	}

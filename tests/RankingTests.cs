@@ -83,6 +83,25 @@ public class RankingTests {
 		Assert.Contains("ネットランキングを使うことが出来ません", text("InfoWindow/Text"));
 	}
 
+	// サーバーがエラーを返す(ユーザーを忘れた)ときはエラーの印を付け、メンテナンスではなく通信エラーで報酬なしと言い、窓は開いたまま
+	[Fact]
+	public void anErrorReplyMarksTheRankingAndKeepsTheWindow() {
+		int port = new Uri(serve(true)).Port;
+		try {
+			string alice = Directory.CreateTempSubdirectory().FullName;
+			open(alice, 500, "alice");
+			until(() => GameObject.Find("InfoWindow") != null);
+			Server.stop();
+			Server.start(port);
+			open(alice, 600, null);
+			SimpleRankingData.RankingData rd = GameObject.Find("GameData").GetComponent<My.GameData>().sd.rankData.rankData[0];
+			until(() => rd.error);
+			Player.frames(40);
+			Assert.NotNull(GameObject.Find("Ranking"));
+			Assert.Equal("通信エラーなどのため順位報酬を獲得できませんでした！", text("InfoWindow/Text"));
+		} finally { Server.stop(); }
+	}
+
 	// 改ざんした ddd (rank と食い違う) はエラーとして扱われる
 	[Fact]
 	public void aTamperedDddIsRefused() {

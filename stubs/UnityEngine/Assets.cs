@@ -32,7 +32,6 @@ namespace UnityEngine {
 			for (int j = 0; j < blockHeight; j++) Array.Copy(colors, j * blockWidth, pixels, (y + j) * width + x, blockWidth);
 		}
 		public Color GetPixel(int x, int y) { return pixels[(y % height + height) % height * width + (x % width + width) % width]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 		public void Apply() { }   // 画素はこの配列だけで, 送り先の GPU はない
 
 		public bool LoadImage(byte[] data) {
@@ -73,7 +72,6 @@ namespace UnityEngine {
 	public class Material : Object {
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Material(Material source) { mainTexture = source.mainTexture; color = source.color; name = source.name; }
 		internal Material() { }
 	}
 

@@ -35,12 +35,9 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1;
 		public bool loop;
-		public bool isPlaying { get; private set; }
-		bool paused;
-		public void Play() { if (clip) { Host.played.Add(clip.name); isPlaying = true; paused = false; } }
-		public void Stop() { isPlaying = paused = false; }
-		public void Pause() { isPlaying = false; paused = true; }
-		public void UnPause() { if (paused) isPlaying = true; paused = false; }
+		public void Play() { if (clip) Host.played.Add(clip.name); }
+		public void Pause() { }
+		public void UnPause() { }
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip) Host.played.Add(clip.name); }
 	}

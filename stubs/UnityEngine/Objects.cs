@@ -119,7 +119,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() { return transform.GetComponent<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
 
 		public static GameObject Find(string name) {
 			var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
@@ -170,7 +169,6 @@ namespace UnityEngine {
 		internal Component copy() { return (Component)MemberwiseClone(); }
 
 		public T GetComponent<T>() { return gameObject.components.OfType<T>().FirstOrDefault(); }
-		public T[] GetComponents<T>() { return gameObject.components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			var list = new List<T>();
@@ -271,8 +269,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

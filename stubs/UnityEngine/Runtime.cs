@@ -55,7 +55,6 @@ namespace UnityEngine {
 		public static int targetFrameRate = -1;
 		public static RuntimePlatform platform { get { return Host.platform; } }
 		public static SystemLanguage systemLanguage { get { return Host.language; } }
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
 		public static string persistentDataPath { get { return Host.dataFolder; } }
 		public static NetworkReachability internetReachability =   // 始めはこの機械の回線から; Host が変えてよい
 			NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
@@ -75,12 +74,10 @@ namespace UnityEngine {
 
 		public static void SetString(string key, string value) { set(key, value); }
 		public static string GetString(string key) { return get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return get(key, defaultValue); }
 		public static void SetInt(string key, int value) { set(key, (long)value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return (int)get(key, (long)defaultValue); }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
 		public static void Save() { Directory.CreateDirectory(Host.dataFolder); File.WriteAllText(file, JsonConvert.SerializeObject(prefs)); }
 	}
 

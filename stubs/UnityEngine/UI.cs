@@ -54,8 +54,7 @@ namespace UnityEngine.UI {
 		public Color color = Color.white;
 		Material mat;
 		public Material material { get { return mat = mat ?? new Material { name = gameObject.name }; } set { mat = value; } }
-		public int dirtyCount { get; private set; }   // 描き直しを頼まれた回数
-		public void SetAllDirty() { dirtyCount++; }
+		public void SetAllDirty() { }
 	}
 	public class Image : Graphic {
 		public Sprite sprite;

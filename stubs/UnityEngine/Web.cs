@@ -23,7 +23,6 @@ namespace UnityEngine {
 		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
 
-		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form) {
 			this.url = url;
 			string server = Environment.GetEnvironmentVariable("EVTEDOR_SERVER");

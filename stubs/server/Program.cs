@@ -60,9 +60,12 @@ public static class Server {
 			string path = c.Request.Url.AbsolutePath;
 			Dictionary<string, object> answer = f["ID"] != appId || f["pass"] != appPass ? error(1)
 				: path.EndsWith("/moving.php") ? moving(f) : path.EndsWith("/ranking.php") ? ranking(f) : null;
-			if(answer == null) c.Response.StatusCode = 404;
-			else c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer)));
-			c.Response.Close();
+			// a game that quit before the answer has gone away; the server goes on
+			try {
+				if(answer == null) c.Response.StatusCode = 404;
+				else c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer)));
+				c.Response.Close();
+			} catch(HttpListenerException) { }
 		}
 	}
 

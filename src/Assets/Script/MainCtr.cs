@@ -6,7 +6,7 @@ public class MainCtr : MonoBehaviour {
 	private InputKey inputKey;
 	private tempQVGA3_Canvas canvas;
 
-	void Awake () {
+	void Start () {
 		PixelDraw.drawStart(GetComponent<UnityEngine.UI.Image>());
 		inputKey = new InputKey();
 		canvas = new tempQVGA3_Canvas();

@@ -39,7 +39,7 @@ public static class Localize {
 		string[] head = lines[0].Split('\t');
 		langs = new SystemLanguage[head.Length];
 		for(int i = 0; i < head.Length; i++){
-			langs[i] = Enum.Parse<SystemLanguage>(head[i]);
+			langs[i] = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), head[i]);
 		}
 		table = new Dictionary<string, string[]>();
 		for(int i = 1; i < lines.Length; i++){

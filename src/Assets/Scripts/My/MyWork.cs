@@ -118,7 +118,7 @@ public class MyWork : MonoBehaviour {
 		return hashToString(text + salt);
 	}
 	public static string hashToString(string text){
-		return Convert.ToHexStringLower(System.Security.Cryptography.SHA256.HashData(Encoding.UTF8.GetBytes(text)));
+		return BitConverter.ToString(System.Security.Cryptography.SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "").ToLower();
 	}
 	//復号や読み込みで前後に残る空白・NUL・BOMを取る
 	public string trimSuper(string text){

@@ -3313,7 +3313,7 @@ public class Dangeon : commonMain
             num = 0;
         }
         int num2 = 100;
-        if (target.equipShield != null && this.l.getEnemy(mc.e_id, 21) == this.l.getItem(target.equipShield, 22))
+        if (target.equipShield != null && this.l.getItem(target.equipShield, 22) > 0 && this.l.getEnemy(mc.e_id, 21) == this.l.getItem(target.equipShield, 22))
         {
             num2 = 50;
         }
@@ -3365,7 +3365,7 @@ public class Dangeon : commonMain
             num = 0;
         }
         int num2 = 100;
-        if (target.equipShield != null && this.l.getEnemy(mc.e_id, 21) == this.l.getItem(target.equipShield, 22))
+        if (target.equipShield != null && this.l.getItem(target.equipShield, 22) > 0 && this.l.getEnemy(mc.e_id, 21) == this.l.getItem(target.equipShield, 22))
         {
             num2 = 50;
         }

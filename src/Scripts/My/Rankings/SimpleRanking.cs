@@ -13,7 +13,8 @@ public class SimpleRanking {
 	public enum Result {
 		NONE,//通信中
 		OK,//成功
-		NOPHP//サーバーにつながらない、または受け付けられなかった
+		NOPHP,//サーバーにつながらない
+		ERROR//サーバーがエラーを返した
 	}
 
 	private string php_id = "YOUR_APP_ID";
@@ -73,7 +74,7 @@ public class SimpleRanking {
 		if (result == Result.NONE) return;
 		first_send = false;
 		Object.Destroy(ob_entry);
-		if (result == Result.NOPHP) {
+		if (result != Result.OK) {
 			first_nophp = true;
 			first_cancel = true;
 			return;
@@ -127,7 +128,7 @@ public class SimpleRanking {
 		if (w.wwwIsError()) return Result.NOPHP;
 		if (!w.wwwIsEnd()) return Result.NONE;
 		downData = new Json(w.wwwGetText());
-		if (!downData.getStr("code").Equals("ok")) return Result.NOPHP;
+		if (!downData.getStr("code").Equals("ok")) return Result.ERROR;
 		return Result.OK;
 	}
 	public Json getDownData() {
