@@ -9,8 +9,10 @@ using UnityEngine.UI;
 // keys, prints the UI texts that change and the sounds played, and writes the screen to PNG.
 //   dotnet run --project player -- [--keys "SCRIPT"] [--platform Android] [--data DIR] [--lang English] [--png FILE] [--scene logo]
 // SCRIPT (or standard input, one token per line) is tokens: up down left right select 1 3 7 9 (keyboard; any other KeyCode name,
-// e.g. Escape, works too), soft1 soft2 * (taps on the on-screen pad), KEY:N (hold N frames; a plain key is held 3),
-// wait:N (N frames), click:NAME (a UI Button), type:NAME=TEXT (into an InputField), png:FILE (the screen now). The player ends when the game quits or the keys run out.
+// e.g. Escape, works too), soft1 soft2 * padup paddown padleft padright padselect (taps on the on-screen pad; the cross pad lights
+// the tapped key), KEY:N (hold N frames; a plain key is held 3), wait:N (N frames), click:NAME (a UI Button), type:NAME=TEXT (into
+// an InputField), turn (the phone turns: Screen's width and height swap), png:FILE (the screen now). The player ends when the game
+// quits or the keys run out.
 public static class Player {
 	public static int frameCount;
 	static int played, opened;
@@ -21,7 +23,8 @@ public static class Player {
 		{"up", KeyCode.UpArrow}, {"down", KeyCode.DownArrow}, {"left", KeyCode.LeftArrow}, {"right", KeyCode.RightArrow},
 		{"select", KeyCode.Return}, {"1", KeyCode.Alpha1}, {"3", KeyCode.Alpha3}, {"7", KeyCode.Alpha7}, {"9", KeyCode.Alpha9}};
 	static Dictionary<string, int> pad = new Dictionary<string, int> {
-		{"soft1", Display.KEY_SOFT1}, {"soft2", Display.KEY_SOFT2}, {"*", Display.KEY_ASTERISK}};
+		{"soft1", Display.KEY_SOFT1}, {"soft2", Display.KEY_SOFT2}, {"*", Display.KEY_ASTERISK}, {"padup", Display.KEY_UP},
+		{"paddown", Display.KEY_DOWN}, {"padleft", Display.KEY_LEFT}, {"padright", Display.KEY_RIGHT}, {"padselect", Display.KEY_SELECT}};
 
 	public static int Main(string[] args) {
 		string keys = null, png = Path.Combine(Path.GetTempPath(), "evtedor.png"), scene = "main";
@@ -65,6 +68,7 @@ public static class Player {
 		if(name == "wait") frames(int.Parse(arg));
 		else if(name == "png") writePng(arg);
 		else if(name == "drag") Scenes.drag(arg);
+		else if(name == "turn") (Screen.width, Screen.height) = (Screen.height, Screen.width);
 		else if(name == "click" || name == "type") {
 			int e = name == "type" ? arg.IndexOf('=') : arg.Length;
 			GameObject ob = GameObject.Find(arg.Substring(0, e));
@@ -83,9 +87,12 @@ public static class Player {
 		KeyCode k;
 		if(pad.TryGetValue(name, out int code)) {
 			VirtualPad vp = GameObject.Find("VirtualPad").GetComponent<VirtualPad>();
+			CrossPad cross = name.StartsWith("pad") ? GameObject.Find("CrossPad").GetComponent<CrossPad>() : null;
 			vp.vpadButtonDown(code);
+			if(cross) cross.blinkOn(code);
 			frames(hold);
 			vp.vpadButtonUp(code);
+			if(cross) cross.blinkOff(code);
 		} else if(keyboard.TryGetValue(name, out k) || !char.IsDigit(name[0]) && Enum.TryParse(name, true, out k)) {
 			Host.keyDown(k);
 			frames(hold);

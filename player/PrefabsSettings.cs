@@ -31,9 +31,15 @@ public static partial class Scenes {
 			h.SetActive(false);
 		}
 
-		// 歯車ボタンとメニュー
+		// 歯車ボタン（押すと歯車が回ってから止まる）とメニュー
 		Setting setting = child(c, "Setting").AddComponent<Setting>();
-		button(setting.gameObject, "SettingButton", setting.button);
+		GameObject gear = button(setting.gameObject, "SettingButton", setting.button);
+		Icon icon = gear.AddComponent<Icon>();
+		icon.rotate = gear.AddComponent<GOEffectRotate>();
+		icon.rotate.y = false;
+		icon.rotate.z = true;
+		icon.rotate.enabled = false;
+		gear.GetComponent<Button>().onClick.AddListener(icon.rotateStart);
 		setting.menu = child(setting.gameObject, "SettingMenu");
 		button(setting.menu, "MenuVirtualpad", setting.menuVirtualpad);
 		button(setting.menu, "MenuGamepad", setting.menuGamepad);

@@ -34,5 +34,8 @@ public static partial class Scenes {
 		button(c.ob_notice, "Button_notice", c.buttonNoticeEnd);
 		foreach(GameObject ob in new[] { c.ob_window, c.ob_inputwindow_move, c.ob_loading, c.ob_notice }) ob.SetActive(false);
 		buildLanguageChange(canvas);
+		GameObject logo = child(canvas, "Logo");
+		logo.AddComponent<Animator>();
+		logo.AddComponent<LogoAnime>();
 	}
 }

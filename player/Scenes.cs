@@ -12,12 +12,14 @@ public static partial class Scenes {
 		else if(name == "logo") buildLogo();
 	}
 
-	// シーン"main": GameData, EventSystem, 画面のCanvas (240x240の画面Imageと起動クラス、ソフトキーの付いたバーチャルパッド), BannerCanvas
+	// シーン"main": GameData, EventSystem, 画面のCanvas (いちばん奥の壁紙、240x240の画面Imageと起動クラス、ソフトキーの付いたバーチャルパッド), BannerCanvas
 	public static void buildMain() {
 		new GameObject("GameData").AddComponent<My.GameData>();
 		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		GameObject canvas = canvasObject("Canvas");
 		canvas.AddComponent<CanvasScaler>().referenceResolution = new Vector2(640, 850);
+		GameObject wallpaper = child(canvas, "ScreenImage");
+		wallpaper.AddComponent<ScreenImage>().img = wallpaper.AddComponent<UnityEngine.UI.Image>();
 		VirtualPad pad = child(canvas, "VirtualPad").AddComponent<VirtualPad>();
 		pad.text_soft = new Text[4];
 		for(int i = 0; i < 4; i++) pad.text_soft[i] = child(pad.gameObject, "Text_soft" + (i + 1)).AddComponent<Text>();

@@ -128,27 +128,26 @@ public class ComponentsTests : IDisposable {
 		Assert.False(vib.GetComponent<GOEffectVibration>().enabled);
 	}
 
-	// 回転：回り続けて stop で元の向きへ戻る、範囲を往復、パッドのアイコンは1.5秒だけ回る
+	// 回転：回り続けて stop で元の向きへ戻る、範囲を往復、シーンの歯車ボタンは押すと1.5秒だけ回る
 	[Fact]
 	public void rotationsTurnAndStop() {
 		reset();
-		GameObject spin = ob(), swing = ob(), icon = ob();
+		Player.start("main");
+		GameObject spin = ob(), swing = ob(), icon = GameObject.Find("SettingButton");
 		GOEffectRotate r = spin.AddComponent<GOEffectRotate>();
 		GOEffectRotateRe re = swing.AddComponent<GOEffectRotateRe>();
 		re.speed = 40;
-		VirtualPadCtr.Icon ic = icon.AddComponent<VirtualPadCtr.Icon>();
-		ic.rotate = icon.AddComponent<GOEffectRotate>();
-		ic.rotate.enabled = false;
 		Host.frame();
-		ic.rotateStart();
+		Assert.Equal(0, icon.transform.rotation.eulerAngles.z);
+		Player.feed("click:SettingButton");
 		int turns = 0;
 		for(int i = 0; i < 80; i++) {
 			Host.frame();
 			float y = swing.transform.rotation.eulerAngles.y;
 			if(Math.Abs(y - 10) < 0.01f || Math.Abs(y - 350) < 0.01f) turns++;
 			if(i == 39) {
-				Assert.InRange(spin.transform.rotation.eulerAngles.y, 29, 31);
-				Assert.InRange(icon.transform.rotation.eulerAngles.y, 29, 31);
+				Assert.InRange(spin.transform.rotation.eulerAngles.y, 30, 32);
+				Assert.InRange(icon.transform.rotation.eulerAngles.z, 30, 32);
 			}
 			Assert.True(y <= 10.01f || y >= 349.99f);
 		}
@@ -156,16 +155,16 @@ public class ComponentsTests : IDisposable {
 		r.stop();
 		frames(12);
 		Assert.Equal(0, spin.transform.rotation.eulerAngles.y, 1);
-		Assert.Equal(0, icon.transform.rotation.eulerAngles.y, 1);
+		Assert.Equal(0, icon.transform.rotation.eulerAngles.z, 1);
 		frames(1);
 		Assert.Equal(0, spin.transform.rotation.eulerAngles.y, 1);
 	}
 
-	// 点滅：色・透明度が目標との間を往復し、止めると元へ。文字は表示を切り替え、十字キーは押したところだけ光る
+	// 点滅：色・透明度が目標との間を往復し、止めると元へ。文字は表示を切り替え、シーンの十字キーはタップしたところだけ光る
 	[Fact]
 	public void blinksGoBackAndForth() {
 		reset();
-		GameObject sr = ob(), img = ob(), group = ob(), alpha = ob(), text = ob(), cross = ob();
+		GameObject sr = ob(), img = ob(), group = ob(), alpha = ob(), text = ob();
 		SpriteRenderer sprite = sr.AddComponent<SpriteRenderer>();
 		SpriteEffect.BlinkColor bc = sr.AddComponent<SpriteEffect.BlinkColor>();
 		bc.rgba = new int[] { 255, 0, 0, 255 };
@@ -178,16 +177,7 @@ public class ComponentsTests : IDisposable {
 		alpha.AddComponent<UIImageEffectBlink>().speed = 4;
 		UITextEffectBlink tb = text.AddComponent<UITextEffectBlink>();
 		tb.target = text.AddComponent<Text>();
-		CrossPad cp = cross.AddComponent<CrossPad>();
-		cp.blinkKeyID = new int[] { Display.KEY_UP, Display.KEY_DOWN };
-		cp.blink = new CrossPadBlink[2];
-		for(int i = 0; i < 2; i++) {
-			GameObject b = ob();
-			b.AddComponent<UImage>().color = new Color(1, 1, 1, 0);
-			cp.blink[i] = b.AddComponent<CrossPadBlink>();
-		}
 		Host.frame();
-		cp.blinkOn(Display.KEY_UP);
 		float redMin = 1, redMax = 0, imgMin = 1, groupMin = 1, alphaMin = 1, alphaMax = 0;
 		int textSwitches = 0;
 		bool shown = true;
@@ -208,18 +198,22 @@ public class ComponentsTests : IDisposable {
 		Assert.InRange(group.GetComponent<CanvasGroup>().alpha, 0.02f, 0.1f);
 		Assert.Equal(new float[] { 0, 1 }, new[] { alphaMin, alphaMax });
 		Assert.Equal(3, textSwitches);
-		Assert.Equal(0.2f, cp.blink[0].GetComponent<UImage>().color.a, 3);
-		Assert.Equal(0, cp.blink[1].GetComponent<UImage>().color.a, 3);
-		cp.blinkOn(Display.KEY_DOWN);
 		frames(0.2f);
-		Assert.Equal(0, cp.blink[0].GetComponent<UImage>().color.a, 3);
-		Assert.Equal(0.2f, cp.blink[1].GetComponent<UImage>().color.a, 3);
 		Assert.Equal(Color.white, image.color);
 		bc.stop();
 		Assert.Equal(Color.white, sprite.color);
 		frames(0.2f);
 		Assert.Equal(Color.white, sprite.color);
 		Assert.InRange(group.GetComponent<CanvasGroup>().alpha, 0.3f, 0.45f);
+		// 十字キー（上・下・左・右・決定）：押している間は光り、離すと薄れる
+		Player.start("main");
+		CrossPad cp = GameObject.Find("CrossPad").GetComponent<CrossPad>();
+		float a(int i) { return (float)Math.Round(cp.blink[i].GetComponent<UImage>().color.a, 3); }
+		Player.press("padup", 8);
+		Assert.Equal((0.15f, 0f), (a(0), a(1)));
+		Player.press("paddown", 8);
+		Assert.Equal((0f, 0.15f), (a(0), a(1)));
+		Assert.Equal(2, Host.played.FindAll(s => s == "carsol").Count);
 	}
 
 	// パラパラ：テクスチャ・スプライトを時間で入れ替える。ロゴは5秒後に anim1～3 を引く
@@ -338,11 +332,13 @@ public class ComponentsTests : IDisposable {
 		Assert.Equal(-1, flip.transform.localScale.x);
 	}
 
-	// 壁紙：部品の表から通路のつながる部屋を選んで並べたテクスチャを Image に貼る。画面が回ると描き直す
+	// 壁紙（シーン"main"の ScreenImage と ScreenImage2）：部品の表から通路のつながる部屋を選んで並べたテクスチャを Image に貼る。画面が回ると描き直す
 	[Fact]
 	public void wallpaperIsDrawnFromParts() {
 		reset();
 		string real = resources, root = Directory.CreateTempSubdirectory().FullName;
+		foreach(string d in Directory.GetDirectories(real))
+			if(Path.GetFileName(d) != "ScreenImage") Directory.CreateSymbolicLink(Path.Combine(root, Path.GetFileName(d)), d);
 		Directory.CreateDirectory(root + "/ScreenImage/parts");
 		File.Copy(real + "/ScreenImage/parts/parts.txt", root + "/ScreenImage/parts/parts.txt");
 		png(root + "/ScreenImage/back.png", 64, 32, new Color(0, 0, 1));
@@ -351,9 +347,9 @@ public class ComponentsTests : IDisposable {
 			png(root + "/ScreenImage/parts/" + Path.GetFileName(f), t.width, t.height, new Color(0, 1, 0));
 		}
 		Host.resourcesRoot = root;
-		GameObject one = ob(), two = ob();
-		UImage img = one.AddComponent<UImage>(), img2 = two.AddComponent<UImage>();
-		one.AddComponent<ScreenImage>().img = img;
+		Player.start("main");
+		GameObject two = ob();
+		UImage img = GameObject.Find("ScreenImage").GetComponent<UImage>(), img2 = two.AddComponent<UImage>();
 		two.AddComponent<ScreenImage2>().img = img2;
 		Host.frame();
 		foreach(UImage i in new[] { img, img2 }) {
@@ -364,10 +360,10 @@ public class ComponentsTests : IDisposable {
 			Assert.Contains(new Color(0, 0, 1), tex.GetPixels());
 			File.WriteAllBytes(Path.Combine(root, i.gameObject.GetHashCode() + ".png"), tex.EncodeToPNG());
 		}
-		Screen.width = 1138; Screen.height = 640;
-		try { frames(2); } finally { Screen.width = 640; Screen.height = 850; }
-		Assert.Equal(1138, img.material.mainTexture.width);
-		Assert.Equal(1138, img2.material.mainTexture.width);
+		Player.feed("turn");
+		try { frames(2); } finally { Player.feed("turn"); }
+		Assert.Equal(850, img.material.mainTexture.width);
+		Assert.Equal(850, img2.material.mainTexture.width);
 	}
 
 	// 画面の明るさ：Android のプラグイン（代役）に渡した値が読める

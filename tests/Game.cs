@@ -5,6 +5,7 @@ using UnityEngine;
 public static class Game {
 	public static void reset() {
 		Host.reset();
+		PixelDraw.tex = null;
 		tempQVGA3_Canvas.stop(false);
 		InputKey.allOff(false);
 		EvteDor.Home.setHomeKeyOff(false);

@@ -113,12 +113,14 @@ public class RankingTests {
 		fake.Prefixes.Add(url);
 		fake.Start();
 		new Thread(() => {
-			while(true) {
-				HttpListenerContext c;
-				try { c = fake.GetContext(); } catch(Exception) { return; }
-				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"code\":\"ok\",\"id\":\"1\",\"pass\":\"2\",\"rank\":1,\"num\":1,\"ddd\":\"" + ddd + "\"}"));
-				c.Response.Close();
-			}
+			// 閉じたら(答えている途中でも)終わる
+			try {
+				while(true) {
+					HttpListenerContext c = fake.GetContext();
+					c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"code\":\"ok\",\"id\":\"1\",\"pass\":\"2\",\"rank\":1,\"num\":1,\"ddd\":\"" + ddd + "\"}"));
+					c.Response.Close();
+				}
+			} catch(Exception) { }
 		}) { IsBackground = true }.Start();
 		try {
 			open(Directory.CreateTempSubdirectory().FullName, 500, "alice");

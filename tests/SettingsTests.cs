@@ -56,11 +56,11 @@ public class SettingsTests {
 		Assert.Equal(-380 + 30 * 640f / Screen.width, moved.y, 2);
 		start(d);
 		Assert.Equal(moved, part(0).anchoredPosition);
-		Screen.width = 1138; Screen.height = 640;
+		Player.feed("turn");
 		try {
 			Player.frames(1);
 			Assert.Equal(new Vector2(-445, -120), part(0).anchoredPosition);
-		} finally { Screen.width = 640; Screen.height = 850; }
+		} finally { Player.feed("turn"); }
 		Player.frames(1);
 		Assert.Equal(moved, part(0).anchoredPosition);
 		Assert.Empty(Host.errors);
@@ -141,16 +141,16 @@ public class SettingsTests {
 		start(folder(), "main", RuntimePlatform.Android);
 		CanvasScaler cs = find<CanvasScaler>("Canvas");
 		Assert.Equal(new Vector2(640, 850), cs.referenceResolution);
-		Screen.width = 1138; Screen.height = 640;
+		Player.feed("turn");
 		try {
 			Player.frames(12);
 			Assert.Equal(new Vector2(850, 640), cs.referenceResolution);
-		} finally { Screen.width = 640; Screen.height = 850; }
+		} finally { Player.feed("turn"); }
 		Player.frames(12);
 		Assert.Equal(new Vector2(640, 850), cs.referenceResolution);
 		start(folder());
-		Screen.width = 1138; Screen.height = 640;
-		try { Player.frames(12); } finally { Screen.width = 640; Screen.height = 850; }
+		Player.feed("turn");
+		try { Player.frames(12); } finally { Player.feed("turn"); }
 		Assert.Equal(new Vector2(640, 850), find<CanvasScaler>("Canvas").referenceResolution);
 		Assert.Empty(Host.errors);
 	}

@@ -22,5 +22,6 @@ public class StartTests {
 		Assert.False(Host.quit);
 		Player.press("soft1", 3);
 		Assert.True(Host.quit);
+		Assert.Empty(Host.errors);
 	}
 }

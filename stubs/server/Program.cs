@@ -56,16 +56,16 @@ public static class Server {
 		while(true) {
 			HttpListenerContext c;
 			try { c = listener.GetContext(); } catch(Exception) { return; }
-			NameValueCollection f = HttpUtility.ParseQueryString(new StreamReader(c.Request.InputStream).ReadToEnd());
-			string path = c.Request.Url.AbsolutePath;
-			Dictionary<string, object> answer = f["ID"] != appId || f["pass"] != appPass ? error(1)
-				: path.EndsWith("/moving.php") ? moving(f) : path.EndsWith("/ranking.php") ? ranking(f) : null;
-			// a game that quit before the answer has gone away; the server goes on
+			// a game that quit before the answer, or a stop in the middle of one, ends that request only
 			try {
+				NameValueCollection f = HttpUtility.ParseQueryString(new StreamReader(c.Request.InputStream).ReadToEnd());
+				string path = c.Request.Url.AbsolutePath;
+				Dictionary<string, object> answer = f["ID"] != appId || f["pass"] != appPass ? error(1)
+					: path.EndsWith("/moving.php") ? moving(f) : path.EndsWith("/ranking.php") ? ranking(f) : null;
 				if(answer == null) c.Response.StatusCode = 404;
 				else c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer)));
 				c.Response.Close();
-			} catch(HttpListenerException) { }
+			} catch(Exception e) when(e is HttpListenerException || e is ObjectDisposedException) { }
 		}
 	}
 

@@ -6,8 +6,12 @@ public class MainCtr : MonoBehaviour {
 	private InputKey inputKey;
 	private tempQVGA3_Canvas canvas;
 
-	void Start () {
+	void Awake () {
 		PixelDraw.drawStart(GetComponent<UnityEngine.UI.Image>());
+	}
+
+	// ゲームの開始は GameData の Awake の後
+	void Start () {
 		inputKey = new InputKey();
 		canvas = new tempQVGA3_Canvas();
 		canvas.exe();
