@@ -332,7 +332,7 @@ public class ComponentsTests : IDisposable {
 		Assert.Equal(-1, flip.transform.localScale.x);
 	}
 
-	// 壁紙（シーン"main"の ScreenImage と ScreenImage2）：部品の表から通路のつながる部屋を選んで並べたテクスチャを Image に貼る。画面が回ると描き直す
+	// 壁紙（シーン"main"の ScreenImage、と単体の ScreenImage2）：部品の表から通路のつながる部屋を選んで並べたテクスチャを Image に貼る。画面が回ると描き直す
 	[Fact]
 	public void wallpaperIsDrawnFromParts() {
 		reset();

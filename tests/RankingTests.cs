@@ -96,7 +96,7 @@ public class RankingTests {
 			open(alice, 600, null);
 			SimpleRankingData.RankingData rd = GameObject.Find("GameData").GetComponent<My.GameData>().sd.rankData.rankData[0];
 			until(() => rd.error);
-			Player.frames(40);
+			until(() => GameObject.Find("InfoWindow") != null);
 			Assert.NotNull(GameObject.Find("Ranking"));
 			Assert.Equal("通信エラーなどのため順位報酬を獲得できませんでした！", text("InfoWindow/Text"));
 		} finally { Server.stop(); }
