@@ -299,6 +299,7 @@ public class DangeonTests {
 				int gard = magic ? p.getGardm() : p.getGard();
 				Assert.Equal(1000 * c.half / 100 - gard, call(d, magic ? "calcDamageEnemyToPlayerByMagic" : "calcDamageEnemyToPlayer", e, p, false));
 			}
+			d.mapC[e.mapX][e.mapY] = 0; // 次の敵も同じ床に（行き止まりでも置ける）
 		}
 	}
 
