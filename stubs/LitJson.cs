@@ -27,6 +27,7 @@ namespace LitJson {
 		public JsonData this[string key] { get { var o = (JObject)token; if (!o.ContainsKey(key)) throw new KeyNotFoundException(key); return wrap(o[key]); } }
 		public bool IsInt { get { return token.Type == JTokenType.Integer && (long)token >= int.MinValue && (long)token <= int.MaxValue; } }
 		public bool IsString { get { return token.Type == JTokenType.String; } }
+		public bool IsDouble { get { return token.Type == JTokenType.Float; } }
 
 		T value<T>(bool holds, string what) {
 			if (!holds) throw new InvalidCastException("Instance of JsonData doesn't hold " + what);
@@ -35,6 +36,7 @@ namespace LitJson {
 		public static explicit operator string(JsonData data) { return data.value<string>(data.IsString, "a string"); }
 		public static explicit operator int(JsonData data) { return data.value<int>(data.IsInt, "an int"); }
 		public static explicit operator long(JsonData data) { return data.value<long>(data.token.Type == JTokenType.Integer, "a long"); }
+		public static explicit operator double(JsonData data) { return data.value<double>(data.IsDouble, "a double"); }
 		public override string ToString() {
 			switch (token.Type) {
 				case JTokenType.Object: return "JsonData object";

@@ -340,4 +340,14 @@ public class DangeonTests {
 		g.nextF();
 		Assert.Equal((101, 1), (g.dangeonF, g.addDangeon200));
 	}
+
+	// 101F より先へ行ったことがあれば、100F から登り直しても 101F へ進む（101F出現はもう出ない）
+	[Fact]
+	public void pastFloor100ClimbsOnFrom100() {
+		GameData g = home();
+		g.fMax = 150;
+		g.dangeonF = 100;
+		g.nextF();
+		Assert.Equal((101, 150, 0), (g.dangeonF, g.fMax, g.addDangeon200));
+	}
 }

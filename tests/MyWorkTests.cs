@@ -68,4 +68,30 @@ public class MyWorkTests {
 		Assert.Equal("ネットワークに繋がっていません。電波\nの良い所で操作してください。",
 			GameObject.Find("Text_notice").GetComponent<Text>().text);
 	}
+
+	// My.GameData のセーブはエディターとWebGLでも次の起動で読まれる（書いた所から読む）
+	[Theory]
+	[InlineData(RuntimePlatform.WindowsEditor)]
+	[InlineData(RuntimePlatform.WebGLPlayer)]
+	public void saveLoadsOnEditorAndWebGL(RuntimePlatform platform) {
+		newData();
+		Host.platform = platform;
+		My.GameData mgd = startMy();
+		mgd.sd.gp = 77;
+		mgd.save();
+		Game.reset();
+		Host.platform = platform;
+		Assert.Equal(77, startMy().sd.gp);
+	}
+
+	// Json の数値は小数でも整数でも float で読め、Hashtable の put は同じキーを置き換える
+	[Fact]
+	public void jsonFloatAndHashtablePut() {
+		Json json = new Json("{\"a\":1.5,\"b\":3}");
+		Assert.Equal((1.5f, 3f), (json.getFloat("a"), json.getFloat("b")));
+		System.Collections.Hashtable h = new System.Collections.Hashtable();
+		h.put("k", 1);
+		h.put("k", 2);
+		Assert.Equal(2, h.get("k"));
+	}
 }

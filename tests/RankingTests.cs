@@ -130,7 +130,7 @@ public class RankingTests {
 		} finally { fake.Close(); }
 	}
 
-	// RankingSendData は加算したスコアを大きい順に持ち、同じ値と理由は回数で数える
+	// RankingSendData は加算したスコアを大きい順に持ち、同じ値と理由は回数で数える（30件のまま）
 	[Fact]
 	public void sendDataKeepsScoresInOrder() {
 		RankingSendData s = new RankingSendData();
@@ -141,6 +141,7 @@ public class RankingTests {
 		Assert.Equal(new[] { 9, 7, 5, 0 }, s.top_addscore[..4]);
 		Assert.Equal(1, s.top_addscore_samenum[0]);
 		Assert.Equal("BATTLE", s.top_addscore_type[1]);
+		Assert.Equal(30, s.top_addscore.Length);
 	}
 
 	// 順位報酬: 60%でゴールド(参加者数と順位の段階)、それ以外は報酬表の道具を蔵へ
@@ -160,5 +161,18 @@ public class RankingTests {
 			make.Invoke(GameObject.Find("Ranking").GetComponent<RankingWindow>(), null);
 			Assert.True(gd.gold - g == gold && gd.sokoNum == n || gd.gold == g && gd.sokoNum > n);
 		}
+	}
+
+	// 道具の順位報酬: 参加者1000人の500位は真ん中の段階(レア7の道具 92)
+	[Fact]
+	public void itemRewardTierFollowsRank() {
+		GameData gd = open(Directory.CreateTempSubdirectory().FullName, 0, null);
+		Host.frame();
+		SimpleRankingData.RankingData rd = GameObject.Find("GameData").GetComponent<My.GameData>().sd.rankData.rankData[0];
+		rd.entryNum = 1000;
+		rd.rank = 500;
+		MethodInfo make = typeof(RankingWindow).GetMethod("makeRankResult", BindingFlags.NonPublic | BindingFlags.Instance);
+		while(gd.sokoNum == 0) make.Invoke(GameObject.Find("Ranking").GetComponent<RankingWindow>(), null);
+		Assert.Equal(92, gd.soko[0].id);
 	}
 }

@@ -447,7 +447,7 @@ public class RankingWindow : MonoBehaviour {
         }
 
         //まだ時間が来てないのでスルー
-        if (!My.GameData.DEBUG && gd.sd.rankData.rankData[rankingIndex].limit_lastday.Length > 0 && !w.isOverTimeDay(ref gd.sd.rankData.limit_lastday)) {
+        if (!My.GameData.DEBUG && gd.sd.rankData.rankData[rankingIndex].limit_lastday.Length > 0 && !w.isOverTimeDay(ref gd.sd.rankData.rankData[rankingIndex].limit_lastday)) {
             gd.save();
             changeScene(Scene.WAIT);
             return;
@@ -537,7 +537,7 @@ public class RankingWindow : MonoBehaviour {
             } else {
                 nanido = 12;
             }
-            nanido = (int)((nanido - 2) * (rank / entryNum)) + 2;
+            nanido = (int)((nanido - 2) * (rank * 1f / entryNum)) + 2;
 
 
             int gacha = 1;

@@ -13,9 +13,10 @@ namespace UnityEngine {
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	public class WWW : CustomYieldInstruction {
+	public class WWW : CustomYieldInstruction, IDisposable {
 		static HttpClient client = new HttpClient();
 		Task task;
+		HttpRequestMessage request;
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
@@ -27,7 +28,7 @@ namespace UnityEngine {
 			this.url = url;
 			string server = Environment.GetEnvironmentVariable("EVTEDOR_SERVER");
 			if (!string.IsNullOrEmpty(server)) url = server.TrimEnd('/') + new Uri(url).PathAndQuery;
-			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
+			request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
 			task = Task.Run(async () => {
 				try {
@@ -37,5 +38,6 @@ namespace UnityEngine {
 				} catch (Exception e) { error = e.Message; }
 			});
 		}
+		public void Dispose() { request.Dispose(); }
 	}
 }

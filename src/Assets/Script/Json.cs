@@ -23,6 +23,8 @@ public class Json
     }
     public float getFloat(string key)
     {
+        if (data[key].IsDouble) return (float)(double)data[key];
+        if (data[key].IsInt) return (int)data[key];
         return (long)data[key];
     }
 

@@ -1186,7 +1186,7 @@ public class GameData
 		if (dangeonF == 101) {
 			if (fMax <= 100 && score >= 164000) {
 				addDangeon200 = 1;
-			} else {
+			} else if (fMax <= 100) {
 				dangeonF = 100;
 			}
 		}

@@ -28,6 +28,6 @@ public static class ExtentionMethod {
 	}
 
 	public static void put(this System.Collections.Hashtable hash, string key, object o) {
-		hash.Add(key, o);
+		hash[key] = o;
 	}
 }

@@ -291,6 +291,7 @@ public class MyWork : MonoBehaviour {
 	//通信
 
 	public void www(string url, WWWForm form){
+		if(wwwObj != null) wwwObj.Dispose();
 		wwwObj = new WWW(url, form);
 	}
 	//エラーなしで終わった

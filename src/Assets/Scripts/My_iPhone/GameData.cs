@@ -229,7 +229,7 @@ public class GameData : MonoBehaviour {
 		//保存前
 		beforeSave();
 		sd.BeforeSave();
-		if(Application.platform!=RuntimePlatform.WindowsEditor){//android&ios
+		if(!MyWork.isWebGL()){//android&ios
 			if(!w.isDDirectoryMobile(savefolder)){//ディレクトリ作成
 				w.directoryMobile(savefolder);
 			}
@@ -283,7 +283,7 @@ public class GameData : MonoBehaviour {
 	//保存する前の前処理
 	private void beforeSave(){
 		string sample=System.Text.Encoding.UTF8.GetString(sp);
-		if(Application.platform!=RuntimePlatform.WindowsEditor){//android&ios
+		if(!MyWork.isWebGL()){//android&ios
 			w.saveDmobile(getSaveFolderPath()+savePath2,w.ango(sample,w.getSetAngoKey(),w.getSetAngoIV()));//セーブしていきます		
 		}else{
 			w.savePrefAngo(savePath2,sample);//セーブしていきます
@@ -293,7 +293,7 @@ public class GameData : MonoBehaviour {
 	//ロード後の処理
 	private void afterLoad(){
 		string sample=string.Empty;
-		if(Application.platform!=RuntimePlatform.WindowsEditor){//android&ios
+		if(!MyWork.isWebGL()){//android&ios
 			sample=w.hukugo(w.loadDmobile(getSaveFolderPath()+savePath2),w.getSetAngoKey(),w.getSetAngoIV());//ロードしていきます		
 		}else{
 			sample=w.loadPrefAngo(savePath2);//ロードしていきます

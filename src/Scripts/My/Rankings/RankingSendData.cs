@@ -164,7 +164,7 @@ public class RankingSendData {
 		if(op_time >= 100000000){
 			op_time = 100000000;
 		}
-		setPlayTimeNow();
+		playtime_t = playtime_t.AddMinutes((int)ts.TotalMinutes);
 	}
 	void setPlayTimeNow (){
 		playtime_t = DateTime.Now;
@@ -223,19 +223,19 @@ public class RankingSendData {
 
 
         //古い値を削除
-        if (list.Count >= TOP_ADDSOCORE_NUM)
+        if (list.Count > TOP_ADDSOCORE_NUM)
         {
             list.RemoveAt(list.Count - 1);
         }
-        if (tlist.Count >= TOP_ADDSOCORE_NUM)
+        if (tlist.Count > TOP_ADDSOCORE_NUM)
         {
             tlist.RemoveAt(tlist.Count - 1);
         }
-        if (timelist.Count >= TOP_ADDSOCORE_NUM)
+        if (timelist.Count > TOP_ADDSOCORE_NUM)
         {
             timelist.RemoveAt(timelist.Count - 1);
         }
-        if (samelist.Count >= TOP_ADDSOCORE_NUM)
+        if (samelist.Count > TOP_ADDSOCORE_NUM)
         {
             samelist.RemoveAt(samelist.Count - 1);
         }
