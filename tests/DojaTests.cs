@@ -52,4 +52,13 @@ public class DojaTests {
 		Assert.Equal(50 / 255f, c.r, 3);
 		Assert.Equal(50 / 255f, c.b, 3);
 	}
+
+	// CLDCの道具：アニメの往復表(4コマは0,1,2,3,2,1)、範囲の乱数(逆順でも範囲内、同じ値ならその値)
+	[Fact]
+	public void tableAnimeAndRandomRange() {
+		tips_CLDC1_work w = new tips_CLDC1_work();
+		Assert.Equal(new[] { 0, 1, 2, 3, 2, 1 }, w.table_anime(4));
+		for(int i = 0; i < 50; i++) Assert.InRange(w.randomRange(10, 5), 5, 9);
+		Assert.Equal(7, w.randomRange(7, 7));
+	}
 }

@@ -169,4 +169,17 @@ public class TitleHomeTests {
 		Assert.Equal((5, 1), (g.bookItem[3][1], g.config_speed));
 		Assert.True(g.angoya.isGot(2));
 	}
+
+	// ストーリー：いまの位置への移動(move)は待たずに進み、右の外(右右)のキャラのせりふも出て、最後にホームへ
+	[Fact]
+	public void storyMoveInPlaceAndSpeakerOffRightGoOn() {
+		start(folder());
+		keys("select wait:5");
+		object st = get(canvas(), "cm");
+		st.GetType().GetField("data", F).SetValue(st, new[] { "move:シロ,中央", "chara:ププ,右右", "mes:ププ,やあ" });
+		st.GetType().GetField("pos", F).SetValue(st, 0);
+		for(int i = 0; i < 20 && scene() == Sene.STORY; i++) keys("select wait:8");
+		Assert.Equal(Sene.HOME, scene());
+		Assert.Empty(Host.errors);
+	}
 }

@@ -39,9 +39,9 @@ class ScrollMap
             this.per = per;
             if (per < 100)
             {
-                per = per / 2;
+                this.per = per / 2;
             }
-            if (per == 0) per = 1;
+            if (this.per == 0) this.per = 1;
             this.baseY = baseY;
             this.basepos = basepos;
             nextXpos = 0;

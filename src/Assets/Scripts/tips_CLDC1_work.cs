@@ -216,7 +216,7 @@ public class tips_CLDC1_work {
 				break;
 			}
 			k.addElement(str.substring(start, owari));
-			start = owari+1;
+			start = owari+x.Length;
 		}
 		string[] s; s=new string[k.size()];
 			for (int i=0;i<s.Length;i++) {
@@ -234,7 +234,7 @@ public class tips_CLDC1_work {
 			return s2;
 		}
 		string str = s.substring(outKanma_pos, owari);
-		outKanma_pos = owari + 1;
+		outKanma_pos = owari + x.Length;
 		return str;
 	}
 
@@ -276,8 +276,8 @@ public class tips_CLDC1_work {
 
 	public int randomRange(int x,int x2) {
 		int x3 = Mathf.Abs(x - x2);
-		x3 = random(x3);
-		return x+x3;
+		x3 = x3 == 0 ? 0 : random(x3);
+		return (x < x2 ? x : x2)+x3;
 	}
 
 	public int abs(int x) {
@@ -358,7 +358,7 @@ public class tips_CLDC1_work {
 		int i = 0;
 		int i_max=0;
 		for (i = 0; i < p.Length - 1; i++) {
-			if (p[i] < p[i+1]) {
+			if (p[i_max] < p[i+1]) {
 			 i_max = i+1;
 			}
 		}
@@ -500,7 +500,7 @@ public class tips_CLDC1_work {
 		for (int i = 0; i < t.Length; i++) {
 			t[i] = i;
 			if (i >= x) {
-				t[i] -= x-x2;
+				t[i] -= x2*2;
 				x2++;
 			}
 		}

@@ -4958,7 +4958,7 @@ public class Dangeon : commonMain
         tDd.drawImage(this.g, this.img_gui[13], num, num2 + 12);
         tDd.drawImageNum(this.g, this.img_gui[14], this.gd.p.sp, num + 12, num2 + 12);
         tDd.drawImage(this.g, this.img_gui[12], num, num2 + 18);
-        tDd.setColor(this.g, 162, 275, 255, 255);
+        tDd.setColor(this.g, 162, 255, 255, 255);
         if (this.gd.p.sp > 0)
         {
             tDd.fillRect(this.g, num + 1, num2 + 19, 37 * (this.gd.p.sp * 100 / this.gd.p.spMax) / 100, 1);

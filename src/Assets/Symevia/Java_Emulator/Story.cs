@@ -400,7 +400,7 @@ public class Story : commonMain {
         }
 
         // くち
-        if (mesKuti > 0 && mesS >= 3 && mesS <= 5) {
+        if (mesKuti > 0 && mesKuti < 4 && mesS >= 3 && mesS <= 5) {
             int[] draw_x = { 39, 112, 201 - img_mes[1].getWidth() };
             tDd.drawImage(g, img_mes[1], draw_x[mesKuti - 1], 154);
         }
@@ -644,8 +644,8 @@ public class StoryChara {
     }
 
     public void move(string p) {
-        wait = true;
         toX = getPos(p);
+        wait = x != toX;
     }
 
     public void jump() {
