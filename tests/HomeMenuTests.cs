@@ -58,6 +58,17 @@ public class HomeMenuTests {
 		Assert.Equal(new[] { 121 }, ids(gd().item));
 	}
 
+	// J16: 魔物図鑑で倒していない魔物を選んでから倒した魔物へ移ると、その魔物の説明に戻る(前のセリフが残らない)。魔物のいない枠で選んでも落ちない
+	[Fact]
+	public void enemyBookSelectOnUndefeatedAndEmptySlots() {
+		GameData g = home();
+		g.upBookEnemy(2);
+		keys("down down down down down select wait:2 right select wait:2 select wait:2 down wait:2");
+		Assert.False((bool)get(get(sub(), "homesub"), "hint_on"));
+		keys("right select wait:2");
+		Assert.Empty(Host.errors);
+	}
+
 	// J17: 調達に素材と個数を置き、そろうと調達完了とホームのお知らせ。ソフトキー2で枠を消す
 	[Fact]
 	public void supplySetsItemWithCountDeletesAndCompletes() {
@@ -95,6 +106,16 @@ public class HomeMenuTests {
 		Assert.Equal(new[] { 254, 254 }, ids(g.soko));
 		Assert.Equal(3, g.item.Single(i => i != null).lv);
 		Assert.Equal(2, saved().getBookAlchemy(254, 1));
+	}
+
+	// レシピ錬金: レシピが一つもない種類(ここでは鍵)の最初の枠で選んでも落ちず、何も選ばれない
+	[Fact]
+	public void alchemyRecipeBookEmptyCategory() {
+		GameData g = home();
+		g.bookAlchemy = g.bookAlchemy.Where(b => b[0] != 261).ToArray();
+		keys("select wait:2 down select wait:2 select wait:2 right right down select wait:2");
+		Assert.Empty(Host.errors);
+		Assert.True((bool)get(sub(), "menubookalchemy_on"));
 	}
 
 	// 錬金の決まり: 普通のレシピ、それを知っていれば未知の特殊レシピ、同じ道具はレベルの和(3個+1, 4個+3, 5個+5)で最大Lvまで、合わなければ謎の物体

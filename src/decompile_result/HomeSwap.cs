@@ -202,6 +202,7 @@ public class HomeSwap : HomeSubBase
 			tDd.fillRect(g, 0, 112, 240, 16);
 			tDd.setColor(g, 255, 255, 255);
 			tDd.drawString(g, mes_s, (240 - 12 * mes_s.Length) / 2, 125);
+			mes_c--;
 			if (mes_c <= 0)
 			{
 				mes_on = false;

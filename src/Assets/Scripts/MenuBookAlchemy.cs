@@ -242,7 +242,7 @@ public class MenuBookAlchemy : HomeSubBase
             if (mode == 1 && select_area == 1)
             {
                 int i = select_item + page[select_sort] * 11 * 2;
-                if (i < sort[select_sort].Length && gd.getBookAlchemy(sort[select_sort][i].id, 1) > 0)
+                if (i < sort[select_sort].Length && sort[select_sort][i] != null && gd.getBookAlchemy(sort[select_sort][i].id, 1) > 0)
                 {
                     recipe = sort[select_sort][i];
                     end();

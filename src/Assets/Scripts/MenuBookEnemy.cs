@@ -102,6 +102,8 @@ public class MenuBookEnemy : HomeSubBase
     void makeSort()
     {
         pageMax[0] = l.enemy.Length / 26 + 1;
+        if (l.enemy.Length != 0 && l.enemy.Length % 26 == 0)
+            pageMax[0]--;
     }
 
     //ボタン処理
@@ -118,7 +120,7 @@ public class MenuBookEnemy : HomeSubBase
             on_enemyImg = !on_enemyImg;
             if (!on_enemyImg)
                 hint_on = false;
-            else
+            else if (select_item + page[select_sort] * 13 * 2 < l.enemy.Length)
                 hint();
         }
 
@@ -409,8 +411,8 @@ public class MenuBookEnemy : HomeSubBase
         {
 
             img_prev = null;
-            hint_on = false;
         }
+        hint_on = false;
     }
     int hint_c, hint_page, hint_pagemax;
     string[] hint_str = new string[10];

@@ -109,6 +109,7 @@ public class HomeGatya : HomeSubBase
 				if (mes_c > 0)
 				{
 					mes_c = 0;
+					on_mes = false;
 					s.se(1);
 					return;
 				}

@@ -74,7 +74,7 @@ public class HomeDan : HomeSubBase
 
 	private void key()
 	{
-		if (k.SOFT1() || k.num1())
+		if (k.SOFT1() || (scene == 0 && k.num1()))
 		{
 			end();
 		}

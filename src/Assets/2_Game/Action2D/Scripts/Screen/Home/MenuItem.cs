@@ -990,6 +990,7 @@ public class MenuItem : HomeSubBase
       {
         str_a[0] = "";
         str_a[1] = "";
+        str = "";
         int item_num = select_item+page[select_sort]*13;
         if(select_sort==0)
         {
