@@ -255,7 +255,7 @@ public class ComponentsTests : IDisposable {
 		Assert.Matches("anim[123]", string.Join("", triggers));
 	}
 
-	// ゲージは新しい値へ少しずつ伸び縮み、HP の画像数字は上の桁の0を出さない
+	// ゲージは up の新しい値へ少しずつ伸び縮み、HP の画像数字は上の桁の0を出さない
 	[Fact]
 	public void gaugeAndImageNumber() {
 		reset();
@@ -278,7 +278,6 @@ public class ComponentsTests : IDisposable {
 		Assert.False(keta[0].gameObject.activeSelf);
 		Assert.Same(hp.num.numSprites[4], keta[1].sprite);
 		Assert.Same(hp.num.numSprites[2], keta[2].sprite);
-		hp.gauge.setNum(100);
 		hp.up(100);
 		Assert.True(keta[0].gameObject.activeSelf);
 		Assert.Same(hp.num.numSprites[1], keta[0].sprite);

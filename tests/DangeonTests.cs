@@ -340,4 +340,51 @@ public class DangeonTests {
 		g.nextF();
 		Assert.Equal((101, 1), (g.dangeonF, g.addDangeon200));
 	}
+
+	// 技のアニメ（AnimeSys）：音のない技は前の技の音を鳴らさない。合図の音は層の数によらずその時に1度。
+	// キーの間は少しずつ動き・拡がり、拡がっても中心は動かない（赤い 8x8×4コマの画像で見る）
+	[Fact]
+	public void animeSoundsOncePerCueAndTweensAroundCenter() {
+		Game.reset();
+		new GameObject("GameData").AddComponent<My.GameData>();
+		PixelDraw.drawStart(new GameObject("Screen").AddComponent<UnityEngine.UI.Image>());
+		Graphics g = new Graphics();
+		AnimeSys a = new AnimeSys(g, new EvteDor.MySound());
+		int[][] pos = { new[] { 120, 120 } };
+		a.anime(1, pos);
+		a.draw();
+		Assert.Contains("damage", Host.played);
+		Host.played.Clear();
+		a.anime(9, pos);
+		while(!a.isEnd()) a.draw();
+		Assert.Empty(Host.played);
+
+		string real = Host.resourcesRoot, dir = Directory.CreateTempSubdirectory().FullName, root = dir + "/EvteDor/res_fix/";
+		Directory.CreateDirectory(root + "data/anime");
+		Directory.CreateDirectory(root + "img/dangeon/anime");
+		Directory.CreateDirectory(root + "sound/se");
+		File.Copy(real + "/EvteDor/res_fix/sound/se/damage.wav", root + "sound/se/damage.wav");
+		Texture2D red = new Texture2D(8, 32);
+		red.SetPixels(Enumerable.Repeat(new Color(1, 0, 0), 8 * 32).ToArray());
+		File.WriteAllBytes(root + "img/dangeon/anime/testred.png", red.EncodeToPNG());
+		File.WriteAllText(root + "data/anime/a30.dat", "test\n30\n0\ntestred.gif,1,4,1,0\ndamage.mld,1\n" +
+			"0,0,1,0,0,100,100,1;0,20,1,10,0,300,100,0;1,10,1,-200,0,100,100,0\n0,1;10,1;25,1\n");
+		Host.resourcesRoot = dir;
+		try {
+			a.anime(30, pos);
+			for(int i = 0; i < 10; i++) a.draw();
+			g.setColor(Color.black);
+			g.fillRect(0, 0, 240, 240);
+			a.draw();
+			PixelDraw.end();
+			bool at(int x, int y) { return PixelDraw.tex.GetPixel(x, 239 - y) == new Color(1, 0, 0); }
+			Assert.Equal((false, true, true, false), (at(116, 120), at(117, 120), at(132, 120), at(133, 120)));
+			Assert.Equal((false, true, true, false), (at(120, 111), at(120, 112), at(120, 127), at(120, 128)));
+			Assert.Equal(2, Host.played.Count(p => p == "damage"));
+			while(!a.isEnd()) a.draw();
+			Assert.Equal(3, Host.played.Count(p => p == "damage"));
+		} finally {
+			Host.resourcesRoot = real;
+		}
+	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -51,5 +52,74 @@ public class DojaTests {
 		Color c = PixelDraw.tex.GetPixel(5, 5);
 		Assert.Equal(50 / 255f, c.r, 3);
 		Assert.Equal(50 / 255f, c.b, 3);
+	}
+
+	// 画面（テクスチャの上の行がy=0）の色
+	static Color at(int x, int y) { PixelDraw.end(); return PixelDraw.tex.GetPixel(x, 239 - y); }
+	static void near(Color want, Color got) { Assert.True(want == got, got.ToString()); }
+	static Image image(params Color[] row) {
+		Image img = Image.createImage(row.Length, 1);
+		row.CopyTo(img.imgset.colors, 0);
+		return img;
+	}
+
+	// 不透明な画像も左右反転・色付けで描け、幅の違うバッファにはその行へ描き、半透明はバッファの色と混ぜる
+	[Fact]
+	public void opaqueImageFlipsTintsAndBufferRowsBlend() {
+		Game.reset();
+		PixelDraw.drawStart(new GameObject("Screen").AddComponent<UnityEngine.UI.Image>());
+		Graphics g = new Graphics();
+		Color red = new Color(1, 0, 0), blue = new Color(0, 0, 1), green = new Color(0, 1, 0);
+		Image img = image(red, blue);
+		g.setFlipMode(Graphics.FLIP_HORIZONTAL);
+		g.drawImage(img, 0, 0);
+		g.setFlipMode(Graphics.FLIP_NONE);
+		near(blue, at(0, 0));
+		near(red, at(1, 0));
+		PixelDraw.pixelDraw(img.imgset.colors, 0, 1, 2, 1, 1F, green);
+		near(green, at(0, 1));
+		near(green, at(1, 1));
+
+		g.setColor(Color.white);
+		g.fillRect(0, 0, 240, 240);
+		Image buf = Image.createImage(8, 2);
+		Graphics bg = buf.getGraphics();
+		bg.drawImage(img, 0, 0);
+		Assert.Equal(new[] { red, blue }, buf.imgset.colors[8..10]);
+		bg.bufPixelClear();
+		bg.setColor(new Color(1, 0, 0, 0.5f));
+		bg.fillRect(0, 0, 2, 1);
+		img.setAlpha(0.5f);
+		bg.drawImage(img, 2, 0);
+		bg.drawScaledImage(img, 4, 0, 4, 1, 0, 0, 2, 1);
+		Color dark = new Color(0.5f, 0, 0), darkBlue = new Color(0, 0, 0.5f);
+		Color[] want = { dark, dark, dark, darkBlue, dark, dark, darkBlue, darkBlue };
+		for(int i = 0; i < 8; i++) near(want[i], buf.imgset.colors[8 + i]);
+	}
+
+	// 画像の表：3枚読んで真ん中を破棄しても、前後の画像はそのまま使われる。描き始めるたびに前の画面テクスチャは消える。アルファ込みの合成
+	[Fact]
+	public void imageListTexturesAndAlphaBlend() {
+		Game.reset();
+		new Graphics();
+		tips_Doja3_draw d = new tips_Doja3_draw();
+		string[] names = { "sys_volume.gif", "img/select.gif", "img/title/window.png" };
+		PixelDraw.imgDisposeAll();
+		Image[] imgs = Array.ConvertAll(names, d.load_image);
+		imgs[1].dispose();
+		Assert.Same(imgs[0].imgset, d.load_image(names[0]).imgset);
+		Assert.Same(imgs[2].imgset, d.load_image(names[2]).imgset);
+
+		UnityEngine.UI.Image screen = new GameObject("Screen").AddComponent<UnityEngine.UI.Image>();
+		PixelDraw.drawStart(screen);
+		Texture2D first = PixelDraw.tex;
+		PixelDraw.drawStart(screen);
+		Host.frame();
+		Assert.False(first);
+		Assert.True(PixelDraw.tex);
+		Assert.Same(PixelDraw.tex, screen.material.mainTexture);
+
+		near(new Color(0.25f, 0, 0.75f), PixelDraw.getBlendColorA(new Color(0, 0, 1), new Color(1, 0, 0, 0.25f)));
+		near(new Color(0, 0, 0, 0), PixelDraw.getBlendColorA(new Color(0, 0, 0, 0), new Color(0, 0, 0, 0)));
 	}
 }

@@ -75,6 +75,7 @@ public class ScreenImage2 : MonoBehaviour {
 
 	//canvasを用意する
 	private void makeCanvas(){
+		Destroy(tex);//前のを破棄
 		tex=new Texture2D(Screen.width,Screen.height);//最後に切る用
 		screen_w=tex.width;
 		screen_h=tex.height;
@@ -109,6 +110,7 @@ public class ScreenImage2 : MonoBehaviour {
 			if(!isInMapArea(xx,yy)){continue;}
 			if(map[xx,yy]==true){continue;}
 			if(w.kakuritu(meroLoadPer)){
+				map[x,y]=true;//今の座標と
 				map[xx,yy]=true;//次の座標に
 				map[x+meroX[i]/2,y+meroY[i]/2]=true;//繋げる
 				makeMero(xx,yy);//再帰
@@ -467,7 +469,7 @@ public class ScreenImage2 : MonoBehaviour {
 
 		if(old_rotate==getRotateID()){return;}
 
-		rotateCheck_wait+=Time.deltaTime;
+		rotateCheck_wait+=0.2f;//確認の間隔
 		if(rotateCheck_wait<0.2f){return;}
 		rotateCheck_wait=0;
 

@@ -164,6 +164,9 @@ public class PixelDraw{
 	public static void drawStart(UnityEngine.UI.Image canvas){
 		img_canvas= canvas;
 
+		// 前のメインキャンバステクスチャを破棄
+		UnityEngine.Object.Destroy(tex);
+
 		// メインキャンバステクスチャ作成
 		tex= new Texture2D(240, 240);
 
@@ -356,7 +359,7 @@ public class PixelDraw{
 			}
 			int file_pos= ty*sc_w+sx;
 			try{
-				Array.Copy(sc, file_pos, colors, index*w, w);
+				Array.Copy(sc, file_pos, colors, index*w, ex-sx);
 			}
 			catch(Exception){}
 			index++;
@@ -463,7 +466,9 @@ public class PixelDraw{
 		int quick_ci_add= 0;
 		if(
 			raw_x < screen_ww
+			&& add_x > 0
 			&& alpha == 1F
+			&& addcolor.r == 1F && addcolor.g == 1F && addcolor.b == 1F
 			&& colors[0].a == 1F
 			&& colors[colors.Length-1].a == 1F
 			&& colors[w_color-1].a == 1F
@@ -509,7 +514,7 @@ public class PixelDraw{
 
 			// バッファ高速化
 			if(quick_on){
-				Array.Copy(colors, ci+quick_ci_add, screenColors2, quick_posx+rawi*screen_w, quick_copyw);
+				Array.Copy(colors, ci+quick_ci_add, screenColors2, quick_posx+rawi*screen_ww, quick_copyw);
 				ci+= w_color;
 				continue;
 			}
@@ -554,7 +559,7 @@ public class PixelDraw{
 				
 				// 透明ではないとき
 				if(col.a < 1F){
-					col= getBlendColor(screenColors[rawj+rawi*screen_w], col);
+					col= getBlendColor(screenColors2[rawj+rawi*screen_ww], col);
 				}
 				
 				// スクリーンピクセル配列
@@ -703,7 +708,7 @@ public class PixelDraw{
 				
 				// 透明ではないとき
 				if(col.a < 1F){
-					col= getBlendColor(screenColors[rawj+rawi*screen_w], col);
+					col= getBlendColor(screenColors2[rawj+rawi*screen_ww], col);
 				}
 				
 				// スクリーンピクセル配列
@@ -725,8 +730,8 @@ public class PixelDraw{
 	public static void makeStartEndPosWhenFlip(PixelDraw.FlipMode mode, ref int start_x, ref int start_y, ref int end_x, ref int end_y, ref int add_x, ref int add_y){
 		if(mode==PixelDraw.FlipMode.HORIZONTAL){
 			int temp= start_x;
-			start_x= end_x;
-			end_x= temp;
+			start_x= end_x-1;
+			end_x= temp-1;
 			add_x= -1;
 		}
 	}
@@ -797,7 +802,7 @@ public class PixelDraw{
 				
 				// 透明ではないとき
 				if(destcolor.a < 1F){
-					destcolor= getBlendColor(screenColors[rawj+rawi*screen_w], destcolor);
+					destcolor= getBlendColor(screenColors2[rawj+rawi*screen_ww], destcolor);
 				}
 				
 				// スクリーンピクセル配列
@@ -900,7 +905,7 @@ public class PixelDraw{
 	private static ImageSet getImgSetFromList(string path){
 		for(int i=0;i<list_imgset.Length;i++){
 			if(list_imgset[i]==null){
-				break;
+				continue;
 			}
 			if(path.Equals(list_imgset[i].name)){
 				return list_imgset[i];
@@ -974,8 +979,13 @@ public class PixelDraw{
 		float newAlpha = mixAlpha + (1 - mixAlpha) * baseAlpha;
 		newAlpha= Mathf.Clamp(newAlpha, 0F, 1F);
 
+		// 両方とも透明
+		if(newAlpha == 0F){
+			return new Color(0F, 0F, 0F, 0F);
+		}
+
 		// 合成色を算出
-		Color newColor = (addColor * mixAlpha + baseColor * mixAlpha * baseAlpha) / newAlpha;
+		Color newColor = (addColor * mixAlpha + baseColor * (1 - mixAlpha) * baseAlpha) / newAlpha;
 		newColor.a= newAlpha;
 		newColor.r= Mathf.Clamp(newColor.r, 0F, 1F);
 		newColor.g= Mathf.Clamp(newColor.g, 0F, 1F);

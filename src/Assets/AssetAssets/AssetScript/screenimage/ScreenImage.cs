@@ -100,6 +100,9 @@ public class ScreenImage : MonoBehaviour{
 	// 描画用キャンバスを作成
 	private void makeCanvas(){
 		
+		// 前のキャンバステクスチャを破棄
+		Destroy(this.tex);
+
 		// メインキャンバステクスチャ作成
 		this.tex= new Texture2D(Screen.width, Screen.height);
 		
@@ -167,6 +170,7 @@ public class ScreenImage : MonoBehaviour{
 			if(this.w.kakuritu(this.meroLoadPer)){
 				
 				// 通路を書き込んでおこう
+				map[x,y]= true;
 				map[x2,y2]= true;
 				
 				// パーツ中間

@@ -12,6 +12,9 @@ public class GOEffectTexAnime : MonoBehaviour {
 		mat = this.gameObject.GetComponent<Renderer>().material;
 		mat.mainTexture = tex[0];
 		animeC++;
+		if(animeC >= tex.GetLength(0)){
+			animeC = 0;
+		}
 	}
 	
 	void Update () {

@@ -16,6 +16,7 @@ public class HPNumAndGauge : MonoBehaviour {
         num.setNum(now);
     }
     public void up(int x){
+        gauge.setNum(x);
         num.setNum(x);
     }
 }

@@ -97,13 +97,24 @@ public class AnimeSys
                             if (prev[6] == 1 && prev[1] == next[1])
                             {
                                 int elapsed = this.count - prev[0];
-                                int dx = (next[2] - prev[2]) / (next[0] - prev[0]) * elapsed;
-                                int dy = (next[3] - prev[3]) / (next[0] - prev[0]) * elapsed;
-                                int ds = (next[4] - prev[4]) / (next[0] - prev[0]) * elapsed;
-                                int da = (next[5] - prev[5]) / (next[0] - prev[0]) * elapsed;
+                                int dx = (next[2] - prev[2]) * elapsed / (next[0] - prev[0]);
+                                int dy = (next[3] - prev[3]) * elapsed / (next[0] - prev[0]);
+                                int ds = (next[4] - prev[4]) * elapsed / (next[0] - prev[0]);
+                                int da = (next[5] - prev[5]) * elapsed / (next[0] - prev[0]);
                                 this.drawAnime(i, prev, dx, dy, ds, da);
                             }
                         }
+                    }
+                }
+            }
+            if (this.se != null)
+            {
+                for (int j = 0; j < this.dataSe.Length; j++)
+                {
+                    if (this.dataSe[j][0] == this.count)
+                    {
+                        this.s.se2(this.getSe(this.dataSe[j][1]));
+                        break;
                     }
                 }
             }
@@ -170,24 +181,13 @@ public class AnimeSys
         }
         for (int i = 0; i < this.pos.Length; i++)
         {
-            int dx2 = this.pos[i][0] + dd[2] - image.getWidth() * dd[4] / 100 / 2 + dx;
-            int dy2 = this.pos[i][1] + dd[3] - image.getHeight() / imgPara[1] * dd[4] / 100 / 2 + dy;
+            int dx2 = this.pos[i][0] + dd[2] - image.getWidth() * (dd[4] + ds) / 100 / 2 + dx;
+            int dy2 = this.pos[i][1] + dd[3] - image.getHeight() / imgPara[1] * (dd[4] + ds) / 100 / 2 + dy;
             int dw = image.getWidth() * (dd[4] + ds) / 100;
             int dh = image.getHeight() / imgPara[1] * (dd[4] + ds) / 100;
             this.tDd.setAlpha(image, (float)(dd[5] + da) / 100f);
             this.tDd.drawScaledImage(this.g, image, dx2, dy2, dw, dh, 0, this.animeC[l] * image.getHeight() / imgPara[1], image.getWidth(), image.getHeight() / imgPara[1]);
             this.tDd.setAlpha(image, 1f);
-        }
-        if (this.se != null)
-        {
-            for (int j = 0; j < this.dataSe.Length; j++)
-            {
-                if (this.dataSe[j][0] == this.count)
-                {
-                    this.s.se2(this.getSe(this.dataSe[j][1]));
-                    break;
-                }
-            }
         }
     }
 
@@ -246,6 +246,7 @@ public class AnimeSys
                 this.imgPara[i][j] = Integer.parseInt(imgFields[j + 1]);
             }
         }
+        this.se = null;
         if (lines[4].Length > 1)
         {
             parts = tCw.split(lines[4], ";");
