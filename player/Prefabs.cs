@@ -4,13 +4,13 @@
 public static partial class Prefabs {
 	static partial void registerRanking();
 	static partial void registerSettings();
-	static partial void registerAds();
+	static partial void registerMedalShop();
 	static partial void registerLogo();
 
 	public static void registerAll() {
 		registerRanking();
 		registerSettings();
-		registerAds();
+		registerMedalShop();
 		registerLogo();
 	}
 }

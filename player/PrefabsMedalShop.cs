@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 // Prefabs/MyPurchaseUI：メダル屋。商品ボタン MedalItem0..4 と閉じるボタン MedalClose（click:名前 で押せる）
 public static partial class Prefabs {
-	static partial void registerAds() {
+	static partial void registerMedalShop() {
 		Host.registerPrefab("Prefabs/MyPurchaseUI", () => {
 			GameObject ob = new GameObject("MyPurchaseUI");
 			MyPurchaseUI ui = ob.AddComponent<MyPurchaseUI>();
