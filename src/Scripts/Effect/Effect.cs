@@ -1,5 +1,3 @@
-//エフェクト用の名前空間（Dangeon.csが using Effect; している。中の型はどこからも使われていない）
+//エフェクト用の名前空間（Dangeon.csが using Effect; している）
 namespace Effect {
-	static class EffectNamespace {
-	}
 }
