@@ -5,12 +5,10 @@ public static partial class Prefabs {
 	static partial void registerRanking();
 	static partial void registerSettings();
 	static partial void registerMedalShop();
-	static partial void registerLogo();
 
 	public static void registerAll() {
 		registerRanking();
 		registerSettings();
 		registerMedalShop();
-		registerLogo();
 	}
 }
