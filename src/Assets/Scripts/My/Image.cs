@@ -16,8 +16,7 @@ public class Image  {
 	}
 
 	public Graphics getGraphics() {
-		Graphics g = new Graphics(imgset);
-		return g;
+		return new Graphics(imgset);
 	}
 		
 	public int getWidth() {

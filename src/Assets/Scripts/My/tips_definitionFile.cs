@@ -42,8 +42,7 @@ public class tips_definitionFile  {
 
 	public MediaSound[] sound1(string[][] name) {
 
-		MediaSound[] p = new MediaSound[name.Length];
-		return p;
+		return new MediaSound[name.Length];
 
 	}
 

@@ -62,16 +62,16 @@ public class MyBinaryFile
                 sizes += sep;
             }
 
-            fdatas = Enumerable.ToArray<byte>(Enumerable.Concat((System.Collections.Generic.IEnumerable<byte>)fdatas, (System.Collections.Generic.IEnumerable<byte>)fff.file));
+            fdatas = Enumerable.ToArray<byte>(Enumerable.Concat(fdatas, fff.file));
         }
         byte[] nameb = System.Text.Encoding.UTF8.GetBytes(names);
         byte[] sizeb = System.Text.Encoding.UTF8.GetBytes(sizes);
         string f3 = MyWork.zeroStatic(nameb.Length, FILESIZE_MAX) + MyWork.zeroStatic(sizeb.Length, FILESIZE_MAX) + MyWork.zeroStatic(fdatas.Length, FILESIZE_MAX);
 
         byte[] b = System.Text.Encoding.UTF8.GetBytes(f3);
-        b = Enumerable.ToArray<byte>(Enumerable.Concat((System.Collections.Generic.IEnumerable<byte>)b, (System.Collections.Generic.IEnumerable<byte>)nameb));
-        b = Enumerable.ToArray<byte>(Enumerable.Concat((System.Collections.Generic.IEnumerable<byte>)b, (System.Collections.Generic.IEnumerable<byte>)sizeb));
-        b = Enumerable.ToArray<byte>(Enumerable.Concat((System.Collections.Generic.IEnumerable<byte>)b, (System.Collections.Generic.IEnumerable<byte>)fdatas));
+        b = Enumerable.ToArray<byte>(Enumerable.Concat(b, nameb));
+        b = Enumerable.ToArray<byte>(Enumerable.Concat(b, sizeb));
+        b = Enumerable.ToArray<byte>(Enumerable.Concat(b, fdatas));
         return b;
     }
     public static string errorlog = string.Empty;
