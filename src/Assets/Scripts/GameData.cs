@@ -248,7 +248,7 @@ public class GameData
 			if (item [i] == null)
 			{
 				it.setIndex(i);
-				it.bag = 0;
+				it.bag = GameData.BAG;
 				item [i] = it;
 				itemNum ++;
 				upBookItem (it);
@@ -272,7 +272,7 @@ public class GameData
 				item[it.index] = null;
 				Item a = new Item(this,it.id,it.lv);
 				a.setIndex(i);
-				a.bag = 1;
+				a.bag = GameData.SOKO;
 				soko [i] = a;
 				itemNum--;
 				sokoNum++;
@@ -292,7 +292,7 @@ public class GameData
 			if (soko [i] == null)
 			{
 				it.setIndex(i);
-				it.bag = 1;
+				it.bag = GameData.SOKO;
 				soko [i] = it;
 				sokoNum ++;
 				upBookItem (it);
@@ -315,7 +315,7 @@ public class GameData
 				soko[it.index] = null;
 				Item a = new Item(this,it.id,it.lv);
 				a.setIndex(i);
-				a.bag = 0;
+				a.bag = GameData.BAG;
 				item [i] = a;
 				sokoNum--;
 				itemNum++;
@@ -1494,7 +1494,7 @@ public class GameData
 			jj = tCw.parse(spStr3[2 + i * 3]);
 			item [jj] = new Item (this, tCw.parse (spStr3 [0 + i * 3]), tCw.parse (spStr3 [1 + i * 3]));
 			item [jj].index = jj;
-			item [jj].bag = 0;
+			item [jj].bag = GameData.BAG;
 		}
 		//アイテムMAX
 		itemMax = tCw.parse (spStr2 [7]);
@@ -1505,7 +1505,7 @@ public class GameData
 			jj = tCw.parse(spStr3[2 + i * 3]);
 			soko [jj] = new Item (this, tCw.parse (spStr3 [0 + i * 3]), tCw.parse (spStr3 [1 + i * 3]));
 			soko [jj].index = jj;
-			soko [jj].bag = 1;
+			soko [jj].bag = GameData.SOKO;
 		}
 		//蔵最大
 		sokoMax = tCw.parse (spStr2 [10]);
@@ -1515,13 +1515,13 @@ public class GameData
 		for (i = 0; i < spStr3.Length / 3; i++) {
 			newItem [i] = new Item (this, tCw.parse (spStr3 [i * 3]), tCw.parse (spStr3 [1 + i * 3]));
 			newItem [i].setIndex(tCw.parse (spStr3 [2 + i * 3]));
-			newItem[i].bag = 0;
+			newItem[i].bag = GameData.BAG;
 		}
 		spStr3 = tCw.split (spStr2 [13],",");
 		for (i = 0; i < spStr3.Length / 3; i++) {
 			newSoko [i] = new Item (this, tCw.parse (spStr3 [i * 3]), tCw.parse (spStr3 [1 + i * 3]));
 			newSoko [i].setIndex(tCw.parse (spStr3 [2 + i * 3]));
-			newSoko[i].bag = 1;
+			newSoko[i].bag = GameData.SOKO;
 		}
 		//調合ラインの解放
 		alchemyNum = tCw.parse (spStr2 [14]);

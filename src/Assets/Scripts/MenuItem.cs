@@ -1500,12 +1500,12 @@ public class MenuItem : HomeSubBase
 
     public static int sellBag(GameData gd, Library l, Item item)
     {
-      return sell(gd, l, item, 0);
+      return sell(gd, l, item, GameData.BAG);
     }
 
     public static int sellSoko(GameData gd, Library l, Item item)
     {
-      return sell(gd, l, item, 1);
+      return sell(gd, l, item, GameData.SOKO);
     }
 
     public static int sell(GameData gd, Library l, Item item, int bagOrSoko)
@@ -1513,11 +1513,11 @@ public class MenuItem : HomeSubBase
         int kagec = l.getItem(item, 8);
         gd.addGold(kagec);
 
-        if (bagOrSoko == 0)
+        if (bagOrSoko == GameData.BAG)
         {
             gd.removeItemBag(item);
         }
-        else if (bagOrSoko == 1)
+        else if (bagOrSoko == GameData.SOKO)
         {
             gd.removeItemSoko(item);
         }
