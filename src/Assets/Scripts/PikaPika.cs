@@ -117,7 +117,7 @@ internal class PikaPika
 		float num = UnityEngine.Random.Range(0f, 1.1f * (range - noarea));
 		if (UnityEngine.Random.Range(0, 100) < 50)
 		{
-			return (int)(0f - (num + noarea));
+			return (int)(-(num + noarea));
 		}
 		return (int)(num + noarea);
 	}

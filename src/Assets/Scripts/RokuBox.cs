@@ -42,14 +42,14 @@ public class RokuBox
 				time = DateTime.Now;
 			}
 			TimeSpan timeSpan = DateTime.Now - time;
-			int num = (int)(timeSpan.TotalSeconds / (double)getGetTime());
+			int num = (int)(timeSpan.TotalSeconds / getGetTime());
 			if (num > 0)
 			{
 				addBox(num);
 			}
 			if (boxnum < stockmax)
 			{
-				int num2 = (int)(timeSpan.TotalSeconds - (double)(num * getGetTime()));
+				int num2 = (int)(timeSpan.TotalSeconds - num * getGetTime());
 				time = DateTime.Now;
 				time = time.AddSeconds(-num2);
 			}
@@ -68,7 +68,7 @@ public class RokuBox
 			}
 			tick_count = 0f;
 			tickString_count++;
-			tick_seconds = (int)((double)getGetTime() - (DateTime.Now - time).TotalSeconds);
+			tick_seconds = (int)(getGetTime() - (DateTime.Now - time).TotalSeconds);
 			if (tick_seconds < 0)
 			{
 				tick_seconds = 0;

@@ -321,7 +321,7 @@ public class Story : commonMain {
                 mesS++;
             }
         } else if (mesS==1) {
-            mesWinH += 0.2f*(float)Etc.getFrameIncrement();
+            mesWinH += 0.2f*Etc.getFrameIncrement();
             if (mesWinH >= 1) {
                 mesS = 3;
                 mesWinH = 1;
