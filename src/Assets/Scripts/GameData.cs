@@ -1814,13 +1814,13 @@ public class GameData
 		try {
 			i = tDsp.first_check();
 			if (i == 1) {
-				String wwe = tDsp.SP_load_s (0, 1, SYS_SPSIZE - 1);
-				String[] ooo = tCw.split (wwe, ",");
-				so.volumeAll = Integer.parseInt (ooo [0]);
-				so.volumeBgm = Integer.parseInt (ooo [1]);
-				so.volumeSe = Integer.parseInt (ooo [2]);
+				String spStr = tDsp.SP_load_s (0, 1, SYS_SPSIZE - 1);
+				String[] spStr2 = tCw.split (spStr, ",");
+				so.volumeAll = Integer.parseInt (spStr2 [0]);
+				so.volumeBgm = Integer.parseInt (spStr2 [1]);
+				so.volumeSe = Integer.parseInt (spStr2 [2]);
 				so.volume ();
-				saveari = tCw.parse(ooo[3]);
+				saveari = tCw.parse(spStr2[3]);
 			} else {
 				//初回は初期値を書き込む
 				tDsp.first_write ();
