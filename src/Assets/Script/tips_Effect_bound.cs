@@ -25,52 +25,50 @@ public class tips_Effect_bound{
 	// y:初期座標(ゴール)、w:移動量、id:識別番号
 	{
 		int fall=2;
-        int bid = id;
 
 		// begi 初期化
-		if (bounds_sene [bid] == 0) {
-			bounds_time [bid] = 0;
-			bounds_speed [bid] = 0;
-			bounds_y [bid] = y - w;
-			bounds_sene [bid] = 1;
+		if (bounds_sene [id] == 0) {
+			bounds_time [id] = 0;
+			bounds_speed [id] = 0;
+			bounds_y [id] = y - w;
+			bounds_sene [id] = 1;
 		}
 			// 下降中
-		else if (bounds_sene [bid] == 1) {
-			bounds_speed [bid] = fall * bounds_time [bid];
-			bounds_y [bid] += bounds_speed [bid];
-			if (bounds_y [bid] >= y) {
-				bounds_time [bid] = 0;
-				bounds_y [bid] = y;
-				bounds_sene [bid] = 2;
-				if (bounds_speed [bid] <= 0)
-					bounds_sene [bid] = 3;
+		else if (bounds_sene [id] == 1) {
+			bounds_speed [id] = fall * bounds_time [id];
+			bounds_y [id] += bounds_speed [id];
+			if (bounds_y [id] >= y) {
+				bounds_time [id] = 0;
+				bounds_y [id] = y;
+				bounds_sene [id] = 2;
+				if (bounds_speed [id] <= 0)
+					bounds_sene [id] = 3;
 			}
 		}
 			// 上昇中
-		else if (bounds_sene [bid] == 2) {
-			bounds_speed [bid] -= fall * bounds_time [bid];
-			bounds_y [bid] -= bounds_speed [bid];
-			if (bounds_speed [bid] <= 0) {
-				bounds_speed [bid] = 0;
-				bounds_time [bid] = 0;
-				bounds_sene [bid] = 1;
+		else if (bounds_sene [id] == 2) {
+			bounds_speed [id] -= fall * bounds_time [id];
+			bounds_y [id] -= bounds_speed [id];
+			if (bounds_speed [id] <= 0) {
+				bounds_speed [id] = 0;
+				bounds_time [id] = 0;
+				bounds_sene [id] = 1;
 			}
 		}
 			// 終了後
-		else if (bounds_sene [bid] == 3) {
+		else if (bounds_sene [id] == 3) {
 		}
 
 
-		if (bounds_sene [bid] != 3)
-			bounds_time [bid]++;
+		if (bounds_sene [id] != 3)
+			bounds_time [id]++;
 
-		return bounds_y [bid];
+		return bounds_y [id];
 	}
     // boundsを最初からやり直す
     public void boundsReset(int id)
     {
-        int bid = id;
-        bounds_sene[bid] = 0;
+        bounds_sene[id] = 0;
     }
 		// y:初期座標(ゴール)、w:移動量
 		public int bound (int y, int w)
