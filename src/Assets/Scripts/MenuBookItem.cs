@@ -108,9 +108,9 @@ public class MenuBookItem : HomeSubBase {
 
 		makeSort();
 
-		string Opr1 = "戻る";
-		if( mode == 1)Opr1 = "ｷｬﾝｾﾙ";
-		tDw.setSoftLabel(commonCanvas.frame, Opr1, "");
+		string softLabel = "戻る";
+		if( mode == 1)softLabel = "ｷｬﾝｾﾙ";
+		tDw.setSoftLabel(commonCanvas.frame, softLabel, "");
 
 		mgd = UnityEngine.GameObject.Find("GameData").GetComponent<My.GameData>();
 	}
@@ -381,15 +381,15 @@ public class MenuBookItem : HomeSubBase {
 			if(f2 < sort[select_sort].Length && gd.getBookItem(sort[select_sort][f2].id, 1) > 0) {
 				s = l.getItemS(sort[select_sort][f2], 2);
 				if(select_sort == 0) {
-					string[] s2Q = {"力", "守", "探", "魔" };
+					string[] s_equip = {"力", "守", "探", "魔" };
 					int i = 0;
 					i = l.getItem(sort[select_sort][f2], 19) * 10 / 100;
 					if(i == 0) i = 1;
 					i *= (sort[select_sort][f2].lv - 1);
 					if(i == 0) {
-						s = Localize.GetLocalize(s2Q[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + " " + s;
+						s = Localize.GetLocalize(s_equip[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + " " + s;
 					} else {
-						s = Localize.GetLocalize(s2Q[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + "+" + i + " " + s;
+						s = Localize.GetLocalize(s_equip[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + "+" + i + " " + s;
 					}
 				}
 				if(s.Length > 18) {
