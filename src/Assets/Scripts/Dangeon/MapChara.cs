@@ -459,7 +459,7 @@ public class MapChara {
             if (type == T_PLAYER && hp < 1) {
                 return;
             }
-            int i, px, y;
+            int px, py, y;
             string s;
             int hx = 0;
             int hy = 0;
@@ -514,8 +514,8 @@ public class MapChara {
             if (type == T_PLAYER && animeStopC == 0) {
                 anime = 1;
             }
-            i = getScreenX() + (int)scrollX + (int)d.scrollX + hx;
-            px = getScreenY() + (int)scrollY + (int)d.scrollY + hy;
+            px = getScreenX() + (int)scrollX + (int)d.scrollX + hx;
+            py = getScreenY() + (int)scrollY + (int)d.scrollY + hy;
             if (on_blink == 0 || on_blink % 2 == 0) {
                 draw_c_size = img_width / 3;
                 draw_c_shiftX = 16 - draw_c_size / 2;
@@ -525,8 +525,8 @@ public class MapChara {
                         tDd.drawImage(
                             g,
                             img,
-                            i + draw_c_shiftX,
-                            px + draw_c_shiftY,
+                            px + draw_c_shiftX,
+                            py + draw_c_shiftY,
                             ia[anime] * draw_c_size,
                             muki * draw_c_size,
                             draw_c_size,
@@ -536,8 +536,8 @@ public class MapChara {
                         tDd.drawScaledImage(
                             g,
                             img,
-                            i + draw_c_shiftX,
-                            px + draw_c_shiftY,
+                            px + draw_c_shiftX,
+                            py + draw_c_shiftY,
                             draw_c_size,
                             draw_c_size,
                             ia[anime] * 32,
@@ -552,8 +552,8 @@ public class MapChara {
                         tDd.drawImage(
                             g,
                             img,
-                            i + draw_c_shiftX,
-                            px + draw_c_shiftY,
+                            px + draw_c_shiftX,
+                            py + draw_c_shiftY,
                             ia[anime] * draw_c_size,
                             draw_c_size,
                             draw_c_size,
@@ -563,8 +563,8 @@ public class MapChara {
                         tDd.drawScaledImage(
                             g,
                             img,
-                            i + draw_c_shiftX,
-                            px + draw_c_shiftY,
+                            px + draw_c_shiftX,
+                            py + draw_c_shiftY,
                             draw_c_size,
                             draw_c_size,
                             ia[anime] * 32,
@@ -577,22 +577,22 @@ public class MapChara {
             }
             if (type == T_ENEMY) {
                 s = "" + lv;
-                i = getScreenXC() + (int)scrollX + (int)d.scrollX + hx -
+                px = getScreenXC() + (int)scrollX + (int)d.scrollX + hx -
                     (img_eLv[0].getWidth() + s.Length * 6) / 2;
-                px = getScreenY() + (int)scrollY + (int)d.scrollY + hy - 4 - 6
+                py = getScreenY() + (int)scrollY + (int)d.scrollY + hy - 4 - 6
                     - (img_height / 3 - 32);
-                tDd.drawImage(g, img_eLv[0], i, px + 1);
-                tDd.drawImageNum(g, img_eLv[2], lv, i + 8, px);
-                i = (getScreenXC() + (int)scrollX + (int)d.scrollX) + hx - (img_eLv[1].getWidth() / 2);
-                tDd.drawImage(g, img_eLv[1], i, px + 7);
+                tDd.drawImage(g, img_eLv[0], px, py + 1);
+                tDd.drawImageNum(g, img_eLv[2], lv, px + 8, py);
+                px = (getScreenXC() + (int)scrollX + (int)d.scrollX) + hx - (img_eLv[1].getWidth() / 2);
+                tDd.drawImage(g, img_eLv[1], px, py + 7);
                 tDd.setColor(g, 0, 255, 0);
                 if (hp > 0) {
-                    tDd.fillRect(g, i + 1,
-                        (px + 7) + 1, 16 * (hp * 100 / hpMax) / 100, 2);
+                    tDd.fillRect(g, px + 1,
+                        (py + 7) + 1, 16 * (hp * 100 / hpMax) / 100, 2);
                 }
                 tDd.setColor(g, 255, 0, 0);
-                tDd.fillRect(g, i + 1,
-                        (px + 7) + 1 + 1 + 1, 16 * ac / 100, 2);
+                tDd.fillRect(g, px + 1,
+                        (py + 7) + 1 + 1 + 1, 16 * ac / 100, 2);
             }
             if (huki_c > 0) {
                 if (huki_c < 15) {
@@ -606,9 +606,9 @@ public class MapChara {
                         y = 1;
                     }
                 }
-                i = getScreenXC() + (int)scrollX + (int)d.scrollX + hx - 7;
-                px = getScreenY() + (int)scrollY + (int)d.scrollY + hy - 7;
-                tDd.drawImage(g, img_huki, i, px, 14 * huki_m, 13 * y, 14, 13);
+                px = getScreenXC() + (int)scrollX + (int)d.scrollX + hx - 7;
+                py = getScreenY() + (int)scrollY + (int)d.scrollY + hy - 7;
+                tDd.drawImage(g, img_huki, px, py, 14 * huki_m, 13 * y, 14, 13);
                 huki_c -= Etc.getFrameIncrement();
             }
         }
