@@ -155,7 +155,7 @@ public class MenuBookItem : HomeSubBase {
 		Item[] sort0 	= new Item[fA2.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 1) continue;
+			if(fA2[f] == null || fA2[f].group != Item.G_EQUIP) continue;
 			sort0[ f2 ] = fA2[f];
 			f2++;
 		}
@@ -168,7 +168,7 @@ public class MenuBookItem : HomeSubBase {
 		Item[] sort1	= new Item[fA2.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 2) continue;
+			if(fA2[f] == null || fA2[f].group != Item.G_ITEM) continue;
 			sort1[ f2 ] = fA2[f];
 			f2++;
 		}
@@ -181,7 +181,7 @@ public class MenuBookItem : HomeSubBase {
 		Item[] sort2	= new Item[fA2.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 3) continue;
+			if(fA2[f] == null || fA2[f].group != Item.G_KEY) continue;
 			sort2[ f2 ] = fA2[f];
 			f2++;
 		}
@@ -194,7 +194,7 @@ public class MenuBookItem : HomeSubBase {
 		Item[] sort3	= new Item[fA2.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 4) continue;
+			if(fA2[f] == null || fA2[f].group != Item.G_ALCHEMY) continue;
 			sort3[ f2 ] = fA2[f];
 			f2++;
 		}

@@ -707,7 +707,7 @@ public class SerchPoint {
         int i = 0;
         while (n < num) {
             int j = tCw.random(list.Length);
-            if (list[j].group == 4 || !flag) {
+            if (list[j].group == Item.G_ALCHEMY || !flag) {
                 items[n] = new Item(gd, list[j].id, list[j].lv);
                 int k = l.getItem(items[n], 5);
                 if (k < gd.dangeonF) {

@@ -74,7 +74,7 @@ public class MapItem{
 		for(int a=0;a<30;a++){
 			int b = tCw.random(list.Length);
 			
-			if(l.getItem(list[b],10) != 4 || tCw.kakuritu(10)){
+			if(l.getItem(list[b],10) != Item.G_ALCHEMY || tCw.kakuritu(10)){
 				item = list[b];
 				break;
 			}
@@ -111,10 +111,10 @@ public class MapItem{
 	//画像番号
 	private void setImgIndex(){
 		
-		if(item.group == 1){
+		if(item.group == Item.G_EQUIP){
 			img_index = item.group2;
 			
-		}else if(item.group == 2){
+		}else if(item.group == Item.G_ITEM){
 			
 			if(item.group2 == 0){
 				img_index = 4;
@@ -124,7 +124,7 @@ public class MapItem{
 				img_index = 6;
 			}
 			
-		}else if(item.group == 4){
+		}else if(item.group == Item.G_ALCHEMY){
 			img_index = 7;
 		}
 		
