@@ -241,7 +241,7 @@ public class HomeAl : HomeSubBase
 				}
 				else if (scene == 2)
 				{
-					mba = new MenuBookAlchemy(g, s, gd, k, 1);
+					mba = new MenuBookAlchemy(g, s, gd, k, MenuBookAlchemy.HOME);
 					menubookalchemy_on = true;
 					return;
 				}

@@ -109,7 +109,7 @@ public class MenuBookItem : HomeSubBase {
 		makeSort();
 
 		string softLabel = "戻る";
-		if( mode == 1)softLabel = "ｷｬﾝｾﾙ";
+		if( mode == HOME)softLabel = "ｷｬﾝｾﾙ";
 		tDw.setSoftLabel(commonCanvas.frame, softLabel, "");
 
 		mgd = UnityEngine.GameObject.Find("GameData").GetComponent<My.GameData>();
@@ -127,7 +127,7 @@ public class MenuBookItem : HomeSubBase {
 	private void end() {
 		if(mode == 0) {
 			tDw.setSoftLabel(commonCanvas.frame, "閉じる", "");
-		} else if(mode == 1) {
+		} else if(mode == HOME) {
 			tDw.setSoftLabel(commonCanvas.frame, "戻る", "削除");
 		}
 		on				= false;
@@ -230,7 +230,7 @@ public class MenuBookItem : HomeSubBase {
 			if(select_area == 1) {
 				int id = select_item + page[select_sort] * 11 * 2;
 				if(id < gd.bookItem.Length && id < sort[select_sort].Length && gd.getBookItem(sort[select_sort][id].id, 1) > 0) {
-					if(mode == 1) {
+					if(mode == HOME) {
 						recipe = sort[select_sort][id];
 						end();
 					} else {

@@ -355,10 +355,10 @@ public class MenuSupply : HomeSubBase {
                 s.se(0);
                 offType();
                 if (select_type == 0) {
-                    mba = new MenuBookAlchemy(g, s, gd, k, 1);
+                    mba = new MenuBookAlchemy(g, s, gd, k, MenuBookAlchemy.HOME);
                     menubookalchemy_on = true;
                 } else {
-                    mbi = new MenuBookItem(g, s, gd, k, 1);
+                    mbi = new MenuBookItem(g, s, gd, k, MenuBookItem.HOME);
                     menubookitem_on = true;
                 }
             } else if (k.num1()) {
