@@ -2727,13 +2727,13 @@ public class Dangeon : commonMain
                                     if (!this.bar_on)
                                     {
                                         this.buttle_s = 20;
-                                        if (this.bar_point == 100 && this.buttle_type != 1)
+                                        if (this.bar_point == 100 && this.buttle_type != Dangeon.BAR_T_GARD)
                                         {
                                             this.buttle_s = 17;
                                         }
                                         else
                                         {
-                                            if (this.bar_point >= 100 && this.buttle_type == 1)
+                                            if (this.bar_point >= 100 && this.buttle_type == Dangeon.BAR_T_GARD)
                                             {
                                                 this.setTargets(this.mapChara[1], this.mapChara[this.buttle_me]);
                                                 this.counterattack = true;
@@ -2741,7 +2741,7 @@ public class Dangeon : commonMain
                                                 this.buttle_s = 17;
                                             }
                                         }
-                                        if (this.debug_special && this.buttle_type != 1)
+                                        if (this.debug_special && this.buttle_type != Dangeon.BAR_T_GARD)
                                         {
                                             this.buttle_s = 17;
                                         }

@@ -1319,7 +1319,7 @@ public class MapChara {
             if (damage > 0) {
                 gd.p.damage(damage);
             }
-            d.pointMake(damage, gd.p, 0);
+            d.pointMake(damage, gd.p, PointSys.NORMAL);
         }
     }
 
