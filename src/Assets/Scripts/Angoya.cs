@@ -689,7 +689,7 @@ public class Angoya : HomeSubBase
         this.zed_time -= UnityEngine.Time.deltaTime;
         if (this.zed_time <= 0f)
         {
-            this.zed_time = (float)(this.w.random(3) + 3);
+            this.zed_time = this.w.random(3) + 3;
             this.zed_index = this.w.random(this.zed_text.Length);
             this.zed_text_now = MyWork.splitNum(this.zed_text[this.zed_index], 9);
         }

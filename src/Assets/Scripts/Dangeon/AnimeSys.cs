@@ -185,7 +185,7 @@ public class AnimeSys
             int dy2 = this.pos[i][1] + dd[3] - image.getHeight() / imgPara[1] * (dd[4] + ds) / 100 / 2 + dy;
             int dw = image.getWidth() * (dd[4] + ds) / 100;
             int dh = image.getHeight() / imgPara[1] * (dd[4] + ds) / 100;
-            this.tDd.setAlpha(image, (float)(dd[5] + da) / 100f);
+            this.tDd.setAlpha(image, (dd[5] + da) / 100f);
             this.tDd.drawScaledImage(this.g, image, dx2, dy2, dw, dh, 0, this.animeC[l] * image.getHeight() / imgPara[1], image.getWidth(), image.getHeight() / imgPara[1]);
             this.tDd.setAlpha(image, 1f);
         }

@@ -599,7 +599,7 @@ public class Dangeon : commonMain
                 for (int j = 0; j < 11; j++)
                 {
                     int num = Math.Abs(5 - j) + Math.Abs(5 - i);
-                    float num2 = (float)num / 10f + (float)this.dark * 0.2f;
+                    float num2 = num / 10f + this.dark * 0.2f;
                     if (num2 > 1f)
                     {
                         num2 = 1f;
@@ -1078,14 +1078,14 @@ public class Dangeon : commonMain
                                 array2 = this.split(array[num]);
                                 num5 = array2[0];
                                 num7 = array2[1];
-                                num9 = array2[2] + (int)((float)(array2[3] - array2[2]) / 10f * (float)num16);
+                                num9 = array2[2] + (int)((array2[3] - array2[2]) / 10f * num16);
                                 if (array2[4] == 0 && array2[5] == 0)
                                 {
                                     this.darkMax = 0;
                                 }
                                 else
                                 {
-                                    this.darkMax = array2[4] + (int)((float)(1 + array2[5] - array2[4]) / 10f * (float)num16);
+                                    this.darkMax = array2[4] + (int)((1 + array2[5] - array2[4]) / 10f * num16);
                                 }
                                 if (array2[6] == 0 && array2[7] == 0)
                                 {
@@ -1093,7 +1093,7 @@ public class Dangeon : commonMain
                                 }
                                 else
                                 {
-                                    num10 = array2[6] + (int)((float)(1 + array2[7] - array2[6]) / 10f * (float)num16);
+                                    num10 = array2[6] + (int)((1 + array2[7] - array2[6]) / 10f * num16);
                                 }
                                 if (array2[8] == 0 && array2[9] == 0)
                                 {
@@ -1101,7 +1101,7 @@ public class Dangeon : commonMain
                                 }
                                 else
                                 {
-                                    num11 = array2[8] + (int)((float)(1 + array2[9] - array2[8]) / 10f * (float)num16);
+                                    num11 = array2[8] + (int)((1 + array2[9] - array2[8]) / 10f * num16);
                                 }
                                 int num17 = this.gd.dangeonF % 10;
                                 if (num17 == 2 || num17 == 5 || num17 == 8 || num17 == 0)
@@ -1246,7 +1246,7 @@ public class Dangeon : commonMain
                                             if (num % 10 == 3 || num % 10 == 5 || num % 10 == 9)
                                             {
                                                 num10 = (int)((float)2 / (float)30 * (float)(num - 70)) + 1;
-                                                num11 = (int)(0.1f * (float)(num - 70)) + 1;
+                                                num11 = (int)(0.1f * (num - 70)) + 1;
                                             }
                                         }
                                         if (num10 > 2)
@@ -1261,20 +1261,20 @@ public class Dangeon : commonMain
                                         if (num < 60)
                                         {
                                             int id = num / 10 + 1;
-                                            this.setEnemyElement(vector, (float)min * 0.7f, id);
-                                            this.setEnemyRandom(vector, (float)min * 0.3f);
+                                            this.setEnemyElement(vector, min * 0.7f, id);
+                                            this.setEnemyRandom(vector, min * 0.3f);
                                         }
                                         else
                                         {
                                             if (num < 90)
                                             {
-                                                this.setEnemyElement(vector, (float)min * 0.7f * 0.5f, tCw.random(6));
-                                                this.setEnemyElement(vector, (float)min * 0.7f * 0.5f, tCw.random(6));
-                                                this.setEnemyRandom(vector, (float)min * 0.3f);
+                                                this.setEnemyElement(vector, min * 0.7f * 0.5f, tCw.random(6));
+                                                this.setEnemyElement(vector, min * 0.7f * 0.5f, tCw.random(6));
+                                                this.setEnemyRandom(vector, min * 0.3f);
                                             }
                                             else
                                             {
-                                                this.setEnemyRandom(vector, (float)min);
+                                                this.setEnemyRandom(vector, min);
                                             }
                                         }
                                     }
@@ -1353,7 +1353,7 @@ public class Dangeon : commonMain
                                             {
                                                 if (num % 10 == 3 || num % 10 == 5 || num % 10 == 9)
                                                 {
-                                                    num10 = (int)(0.1f * (float)(num - 70)) + 1;
+                                                    num10 = (int)(0.1f * (num - 70)) + 1;
                                                     num11 = (int)((float)4 / (float)30 * (float)(num - 70)) + 1;
                                                 }
                                             }
@@ -1374,7 +1374,7 @@ public class Dangeon : commonMain
                                             {
                                                 min = 1 + (num / 10 + 1) * 2 + tCw.random(5);
                                             }
-                                            this.setEnemyRandom(vector, (float)min);
+                                            this.setEnemyRandom(vector, min);
                                         }
                                     }
                                 }
@@ -2918,7 +2918,7 @@ public class Dangeon : commonMain
         {
             num = this.calcDamageEnemyToPlayerByMagic(attackEnemy, this.gd.p, false);
         }
-        if (num <= 2 || (float)num <= (float)this.gd.p.hpMax * 0.03f)
+        if (num <= 2 || num <= this.gd.p.hpMax * 0.03f)
         {
             this.battle_skip_on = true;
         }
@@ -3226,7 +3226,7 @@ public class Dangeon : commonMain
         }
         if (target.e_id != this.boss)
         {
-            num = (int)((float)num * 1.5f);
+            num = (int)(num * 1.5f);
         }
         int num2 = 100;
         if (mc.equipSword != null && this.l.getItem(mc.equipSword, 24) > 0)
@@ -4116,7 +4116,7 @@ public class Dangeon : commonMain
                     }
                     else
                     {
-                        tDd.setAlpha(this.img_bar[1], 1f - 0.2f * (float)this.bar_icon[i][4]);
+                        tDd.setAlpha(this.img_bar[1], 1f - 0.2f * this.bar_icon[i][4]);
                         tDd.drawScaledImage(this.g, this.img_bar[1], this.bar_icon[i][0] - this.bar_icon[i][4] * 2, this.bar_icon[i][1] - this.bar_icon[i][4] * 2, 32 + this.bar_icon[i][4] * 4, 32 + this.bar_icon[i][4] * 4, 32 * this.bar_icon[i][3], 0, 32, 32);
                         tDd.setAlpha(this.img_bar[1], 1f);
                         this.bar_icon[i][4] += Etc.getFrameIncrement();
@@ -4144,13 +4144,13 @@ public class Dangeon : commonMain
         if (this.bar_icon_ef_point_c > 0)
         {
             int num5 = 13;
-            if ((float)this.bar_icon_ef_point < 10f)
+            if (this.bar_icon_ef_point < 10f)
             {
                 num5 = 4;
             }
             else
             {
-                if ((float)this.bar_icon_ef_point < 100f)
+                if (this.bar_icon_ef_point < 100f)
                 {
                     num5 = 9;
                 }
@@ -4291,15 +4291,15 @@ public class Dangeon : commonMain
         int num7 = 15;
         int num8 = 2;
         int num9 = 6;
-        num = num3 + (int)((float)(num4 - num3) / 8f * (float)(7 - this.bar_rank));
-        int num10 = num6 + (int)((float)(num5 - num6) / 8f * (float)this.bar_rank);
+        num = num3 + (int)((num4 - num3) / 8f * (7 - this.bar_rank));
+        int num10 = num6 + (int)((num5 - num6) / 8f * this.bar_rank);
         if (num10 > num5 - this.gd.config_speed)
         {
             num10 = num5 - this.gd.config_speed;
         }
         this.bar_icon_speed = 32 / num10;
         this.bar_icon_interval = Etc.getFrameIncrement(num7 - (7 - this.bar_rank));
-        this.bar_icon_range = num8 + (int)((float)(num9 - num8) / 8f * 7f);
+        this.bar_icon_range = num8 + (int)((num9 - num8) / 8f * 7f);
         num2 = 8 - this.bar_rank;
         if (num2 > array.Length)
         {
@@ -4354,7 +4354,7 @@ public class Dangeon : commonMain
                     {
                         num11 = this.calcDamageEnemyToPlayerByMagic(this.mapChara[this.buttle_me], this.gd.p, false);
                     }
-                    if ((float)num11 <= (float)this.gd.p.hpMax * 0.07f)
+                    if (num11 <= this.gd.p.hpMax * 0.07f)
                     {
                         num = 1;
                     }

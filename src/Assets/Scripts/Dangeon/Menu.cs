@@ -504,11 +504,11 @@ public class Menu : HomeSubBase{
 				
 				int dsx = (int)((32f-32f*bai)/2f);
 				
-				tDd.drawScaledImage(g,img[0],ox+32-12+icons[x][1],oy+((int)dsx)+icons[x][2],	0.6f+(icons[x][3]/100f),0.6f+(icons[x][4]/100f),32*icons[0][0],0,32,32);
+				tDd.drawScaledImage(g,img[0],ox+32-12+icons[x][1],oy+dsx+icons[x][2],	0.6f+(icons[x][3]/100f),0.6f+(icons[x][4]/100f),32*icons[0][0],0,32,32);
 				
 				dsx = (int)((32f-32f*bai)/2f);
 				
-				tDd.drawScaledImage(g,img[0],ox+128-(((int)(32f*bai))-12)+icons[icons.Length-1][1],oy+((int)dsx)+icons[icons.Length-1][2],	0.6f+(icons[icons.Length-1][3]/100f),0.6f+(icons[icons.Length-1][4]/100f),32*icons[icons.Length-1][0],0,32,32);
+				tDd.drawScaledImage(g,img[0],ox+128-(((int)(32f*bai))-12)+icons[icons.Length-1][1],oy+dsx+icons[icons.Length-1][2],	0.6f+(icons[icons.Length-1][3]/100f),0.6f+(icons[icons.Length-1][4]/100f),32*icons[icons.Length-1][0],0,32,32);
 				
 			}else{
 				tDd.drawScaledImage(g,img[0],ox+32*x+icons[x][1],oy+icons[x][2],	1+(icons[x][3]/100f),1+(icons[x][4]/100f),32*icons[x][0],0,32,32);
