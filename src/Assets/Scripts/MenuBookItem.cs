@@ -140,74 +140,74 @@ public class MenuBookItem : HomeSubBase {
 	private void makeSort() {
 
 		int		f, f2;
-		Item[]	fA2		= null;
+		Item[]	items		= null;
 
 		int fc = 0;
 		fc				= l.item.Length;
-		fA2				= new Item[l.item.Length];
+		items				= new Item[l.item.Length];
 
-		for(f = 0; f < fA2.Length; f++) {
-			fA2[f]		= new Item(gd, Integer.parseInt(l.item[f][0]), 1);
+		for(f = 0; f < items.Length; f++) {
+			items[f]		= new Item(gd, Integer.parseInt(l.item[f][0]), 1);
 		}
 
 		sort			= new Item[4][];
 
-		Item[] sort0 	= new Item[fA2.Length];
+		Item[] sort0 	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != Item.G_EQUIP) continue;
-			sort0[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_EQUIP) continue;
+			sort0[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA3		= new Item[ f2 ];
+		Item[] group_1		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA3[f]		= sort0[f];
+			group_1[f]		= sort0[f];
 		}
 
-		Item[] sort1	= new Item[fA2.Length];
+		Item[] sort1	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != Item.G_ITEM) continue;
-			sort1[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_ITEM) continue;
+			sort1[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA3N		= new Item[ f2 ];
+		Item[] group_2		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA3N[f]		= sort1[f];
+			group_2[f]		= sort1[f];
 		}
 
-		Item[] sort2	= new Item[fA2.Length];
+		Item[] sort2	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != Item.G_KEY) continue;
-			sort2[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_KEY) continue;
+			sort2[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA7		= new Item[ f2 ];
+		Item[] group_3		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA7[f]		= sort2[f];
+			group_3[f]		= sort2[f];
 		}
 
-		Item[] sort3	= new Item[fA2.Length];
+		Item[] sort3	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != Item.G_ALCHEMY) continue;
-			sort3[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_ALCHEMY) continue;
+			sort3[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA7N		= new Item[ f2 ];
+		Item[] group_4		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA7N[f]		= sort3[f];
+			group_4[f]		= sort3[f];
 		}
 
-		sort[0] 		= fA3;
-		sort[1] 		= fA3N;
-		sort[2] 		= fA7;
-		sort[3] 		= fA7N;
+		sort[0] 		= group_1;
+		sort[1] 		= group_2;
+		sort[2] 		= group_3;
+		sort[3] 		= group_4;
 
 		for(f = 0; f < pageMax.Length - 1; f++) {
 			pageMax[f]	= (int) (sort[f].Length / 22) + 1;
