@@ -210,7 +210,7 @@ public class MenuBookItem : HomeSubBase {
 		sort[3] 		= group_4;
 
 		for(f = 0; f < pageMax.Length - 1; f++) {
-			pageMax[f]	= (int) (sort[f].Length / 22) + 1;
+			pageMax[f]	= sort[f].Length / 22 + 1;
 			if(sort[f].Length != 0 && (sort[f].Length % 22) == 0) {
 				pageMax[f]--;
 			}
