@@ -355,10 +355,10 @@ public class MenuSupply : HomeSubBase {
                 s.se(0);
                 offType();
                 if (select_type == 0) {
-                    mba = new MenuBookAlchemy(g, s, gd, k, 1);
+                    mba = new MenuBookAlchemy(g, s, gd, k, MenuBookAlchemy.HOME);
                     menubookalchemy_on = true;
                 } else {
-                    mbi = new MenuBookItem(g, s, gd, k, 1);
+                    mbi = new MenuBookItem(g, s, gd, k, MenuBookItem.HOME);
                     menubookitem_on = true;
                 }
             } else if (k.num1()) {
@@ -707,7 +707,7 @@ public class SerchPoint {
         int i = 0;
         while (n < num) {
             int j = tCw.random(list.Length);
-            if (list[j].group == 4 || !flag) {
+            if (list[j].group == Item.G_ALCHEMY || !flag) {
                 items[n] = new Item(gd, list[j].id, list[j].lv);
                 int k = l.getItem(items[n], 5);
                 if (k < gd.dangeonF) {

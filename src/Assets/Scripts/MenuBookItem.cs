@@ -108,9 +108,9 @@ public class MenuBookItem : HomeSubBase {
 
 		makeSort();
 
-		string Opr1 = "戻る";
-		if( mode == 1)Opr1 = "ｷｬﾝｾﾙ";
-		tDw.setSoftLabel(commonCanvas.frame, Opr1, "");
+		string softLabel = "戻る";
+		if( mode == HOME)softLabel = "ｷｬﾝｾﾙ";
+		tDw.setSoftLabel(commonCanvas.frame, softLabel, "");
 
 		mgd = UnityEngine.GameObject.Find("GameData").GetComponent<My.GameData>();
 	}
@@ -127,7 +127,7 @@ public class MenuBookItem : HomeSubBase {
 	private void end() {
 		if(mode == 0) {
 			tDw.setSoftLabel(commonCanvas.frame, "閉じる", "");
-		} else if(mode == 1) {
+		} else if(mode == HOME) {
 			tDw.setSoftLabel(commonCanvas.frame, "戻る", "削除");
 		}
 		on				= false;
@@ -140,77 +140,77 @@ public class MenuBookItem : HomeSubBase {
 	private void makeSort() {
 
 		int		f, f2;
-		Item[]	fA2		= null;
+		Item[]	items		= null;
 
 		int fc = 0;
 		fc				= l.item.Length;
-		fA2				= new Item[l.item.Length];
+		items				= new Item[l.item.Length];
 
-		for(f = 0; f < fA2.Length; f++) {
-			fA2[f]		= new Item(gd, Integer.parseInt(l.item[f][0]), 1);
+		for(f = 0; f < items.Length; f++) {
+			items[f]		= new Item(gd, Integer.parseInt(l.item[f][0]), 1);
 		}
 
 		sort			= new Item[4][];
 
-		Item[] sort0 	= new Item[fA2.Length];
+		Item[] sort0 	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 1) continue;
-			sort0[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_EQUIP) continue;
+			sort0[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA3		= new Item[ f2 ];
+		Item[] group_1		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA3[f]		= sort0[f];
+			group_1[f]		= sort0[f];
 		}
 
-		Item[] sort1	= new Item[fA2.Length];
+		Item[] sort1	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 2) continue;
-			sort1[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_ITEM) continue;
+			sort1[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA3N		= new Item[ f2 ];
+		Item[] group_2		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA3N[f]		= sort1[f];
+			group_2[f]		= sort1[f];
 		}
 
-		Item[] sort2	= new Item[fA2.Length];
+		Item[] sort2	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 3) continue;
-			sort2[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_KEY) continue;
+			sort2[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA7		= new Item[ f2 ];
+		Item[] group_3		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA7[f]		= sort2[f];
+			group_3[f]		= sort2[f];
 		}
 
-		Item[] sort3	= new Item[fA2.Length];
+		Item[] sort3	= new Item[items.Length];
 		f2				= 0;
 		for(f = 0; f < fc; f++) {
-			if(fA2[f] == null || fA2[f].group != 4) continue;
-			sort3[ f2 ] = fA2[f];
+			if(items[f] == null || items[f].group != Item.G_ALCHEMY) continue;
+			sort3[ f2 ] = items[f];
 			f2++;
 		}
 		if(f2 == 0) f2 = 1;
-		Item[] fA7N		= new Item[ f2 ];
+		Item[] group_4		= new Item[ f2 ];
 		for(f = 0; f < f2; f++) {
-			fA7N[f]		= sort3[f];
+			group_4[f]		= sort3[f];
 		}
 
-		sort[0] 		= fA3;
-		sort[1] 		= fA3N;
-		sort[2] 		= fA7;
-		sort[3] 		= fA7N;
+		sort[0] 		= group_1;
+		sort[1] 		= group_2;
+		sort[2] 		= group_3;
+		sort[3] 		= group_4;
 
 		for(f = 0; f < pageMax.Length - 1; f++) {
-			pageMax[f]	= (int) (sort[f].Length / 22) + 1;
+			pageMax[f]	= sort[f].Length / 22 + 1;
 			if(sort[f].Length != 0 && (sort[f].Length % 22) == 0) {
 				pageMax[f]--;
 			}
@@ -230,7 +230,7 @@ public class MenuBookItem : HomeSubBase {
 			if(select_area == 1) {
 				int id = select_item + page[select_sort] * 11 * 2;
 				if(id < gd.bookItem.Length && id < sort[select_sort].Length && gd.getBookItem(sort[select_sort][id].id, 1) > 0) {
-					if(mode == 1) {
+					if(mode == HOME) {
 						recipe = sort[select_sort][id];
 						end();
 					} else {
@@ -381,15 +381,15 @@ public class MenuBookItem : HomeSubBase {
 			if(f2 < sort[select_sort].Length && gd.getBookItem(sort[select_sort][f2].id, 1) > 0) {
 				s = l.getItemS(sort[select_sort][f2], 2);
 				if(select_sort == 0) {
-					string[] s2Q = {"力", "守", "探", "魔" };
+					string[] s_equip = {"力", "守", "探", "魔" };
 					int i = 0;
 					i = l.getItem(sort[select_sort][f2], 19) * 10 / 100;
 					if(i == 0) i = 1;
 					i *= (sort[select_sort][f2].lv - 1);
 					if(i == 0) {
-						s = Localize.GetLocalize(s2Q[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + " " + s;
+						s = Localize.GetLocalize(s_equip[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + " " + s;
 					} else {
-						s = Localize.GetLocalize(s2Q[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + "+" + i + " " + s;
+						s = Localize.GetLocalize(s_equip[ l.getItem(sort[select_sort][f2], 18) ]) + "+" + l.getItem(sort[select_sort][f2], 19) + "+" + i + " " + s;
 					}
 				}
 				if(s.Length > 18) {
