@@ -122,7 +122,7 @@ public class MenuBookAlchemy : HomeSubBase
     {
         if (mode == DANGEON)
 			tDw.setSoftLabel(commonCanvas.frame, "閉じる", "");
-        else if (mode == 1)
+        else if (mode == HOME)
             tDw.setSoftLabel(commonCanvas.frame, "戻る", "削除");
         on = false;
     }
@@ -239,7 +239,7 @@ public class MenuBookAlchemy : HomeSubBase
         if (k.Select())
         {
             s.se(0);
-            if (mode == 1 && select_area == 1)
+            if (mode == HOME && select_area == 1)
             {
                 int i = select_item + page[select_sort] * 11 * 2;
                 if (i < sort[select_sort].Length && sort[select_sort][i] != null && gd.getBookAlchemy(sort[select_sort][i].id, 1) > 0)
